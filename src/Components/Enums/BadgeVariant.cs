@@ -1,0 +1,9 @@
+namespace RalvoVio.Components.Enums;
+
+public enum BadgeVariant
+{
+    Solid,
+    Soft,
+    Outlined,
+    Dot
+}

@@ -1,0 +1,12 @@
+namespace RalvoVio.Components.Enums;
+
+public enum ComponentColor
+{
+    Primary,
+    Secondary,
+    Danger,
+    Warning,
+    Info,
+    Success,
+    None
+}

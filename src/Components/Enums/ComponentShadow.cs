@@ -1,0 +1,11 @@
+namespace RalvoVio.Components.Enums;
+
+public enum ComponentShadow
+{
+    None,
+    Sm,
+    Md,
+    Lg,
+    Xl,
+    Xl2
+}

@@ -1,0 +1,9 @@
+namespace RalvoVio.Components.Enums;
+
+public enum DialogSize
+{
+    Sm,
+    Md,
+    Lg,
+    Xl
+}

@@ -1,0 +1,8 @@
+namespace RalvoVio.Components.Enums;
+
+public enum DividerLabelAlignment
+{
+    Start,
+    Center,
+    End,
+}

@@ -1,0 +1,7 @@
+namespace RalvoVio.Components.Enums;
+
+public enum DividerOrientation
+{
+    Horizontal,
+    Vertical,
+}

@@ -1,0 +1,8 @@
+namespace RalvoVio.Components.Enums;
+
+public enum DropdownTextColor
+{
+    Auto,
+    Light,
+    Dark
+}

@@ -1,0 +1,10 @@
+namespace RalvoVio.Components.Enums;
+
+public enum FlexAlign
+{
+    Start,
+    Center,
+    End,
+    Stretch,
+    Baseline
+}

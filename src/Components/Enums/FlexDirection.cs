@@ -1,0 +1,9 @@
+namespace RalvoVio.Components.Enums;
+
+public enum FlexDirection
+{
+    Row,
+    RowReverse,
+    Column,
+    ColumnReverse
+}

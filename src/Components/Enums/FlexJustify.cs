@@ -1,0 +1,11 @@
+namespace RalvoVio.Components.Enums;
+
+public enum FlexJustify
+{
+    Start,
+    Center,
+    End,
+    Between,
+    Around,
+    Evenly
+}

@@ -1,0 +1,8 @@
+namespace RalvoVio.Components.Enums;
+
+public enum FlexWrap
+{
+    NoWrap,
+    Wrap,
+    WrapReverse
+}

@@ -1,0 +1,12 @@
+namespace RalvoVio.Enums;
+
+/// <summary>
+/// None is the default, so resizing stays off unless set.
+/// </summary>
+public enum TextAreaResize
+{
+    None,
+    Vertical,
+    Horizontal,
+    Both
+}
