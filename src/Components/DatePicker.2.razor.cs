@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components.Web;
 
 namespace RalvoVio.Components;
 
-public partial class DatePicker : InputComponentBase<DateTime?>
+public partial class DatePicker_2 : InputComponentBase<DateTime?>
 {
     //  Parameters 
 

@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.Linq.Expressions;
 using RalvoVio.Components.Enums;
+using static RalvoVio.Components.Utils.DateTimeConverter;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Web;

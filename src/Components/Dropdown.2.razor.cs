@@ -6,7 +6,7 @@ using Microsoft.JSInterop;
 
 namespace RalvoVio.Components;
 
-public class Dropdown<TValue> : InputComponentBase<TValue>, IAsyncDisposable
+public class Dropdown_2<TValue> : InputComponentBase<TValue>, IAsyncDisposable
 {
     [Parameter] public IReadOnlyList<TValue> Items { get; set; } = [];
     [Parameter] public Func<TValue, string> TextSelector { get; set; } = item => item?.ToString() ?? string.Empty;

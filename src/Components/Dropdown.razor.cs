@@ -50,10 +50,10 @@ public partial class Dropdown<TValue, TItem> : InputComponentBase<TValue>, IAsyn
     [Parameter] public bool Required { get; set; }
 
     /// <summary>Visual treatment of the dropdown: Standard or Transparent.</summary>
-    [Parameter] public DropdownVariant Variant { get; set; } = DropdownVariant.Standard;
+    [Parameter] public DropdownVariant Variant { get; set; } = DropdownVariant.Default;
 
     /// <summary>Text color for the dropdown control text: Default (mode-adaptive), Light (for dark backgrounds), or Dark (for light backgrounds).</summary>
-    [Parameter] public DropdownTextColor TextColor { get; set; } = DropdownTextColor.Default;
+    [Parameter] public DropdownTextColor TextColor { get; set; } = DropdownTextColor.Auto;
 
     /// <summary>Optional template rendered for each list item. Falls back to <see cref="TextSelector"/>.</summary>
     [Parameter] public RenderFragment<TItem>? ItemTemplate { get; set; }

@@ -9,7 +9,7 @@ namespace RalvoVio.Components;
 /// label + hint text block. Use this to align a button or icon
 /// horizontally with interactive fields that include labels and hints.
 /// </summary>
-public partial class FieldSpacer : ComponentBase
+public partial class FieldSpacer : Microsoft.AspNetCore.Components.ComponentBase
 {
     /// <summary>
     /// The size of the spacer, should match the adjacent field's size.

@@ -290,6 +290,32 @@ namespace RalvoVio.Components
             }
         }
 
+        private string InputClasses
+        {
+            get
+            {
+                var classes = new List<string>
+                {
+                    "w-full",
+                    "bg-white dark:bg-bw-neutral-900",
+                    "text-bw-neutral-900 dark:text-bw-neutral-50",
+                    "placeholder:text-bw-neutral-400 dark:placeholder:text-bw-neutral-500",
+                    InputSizeClass,
+                    InputBorderClass,
+                    InputShadowClass,
+                    InputStateClass,
+                    (PrefixIcon.HasValue, HasSuffix) switch
+                    {
+                        (true, true) => PrefixAndSuffixPaddingClass,
+                        (true, false) => PrefixPaddingClass,
+                        (false, true) => SuffixPaddingClass,
+                        _ => BasePaddingClass,
+                    }
+                };
+                return string.Join(" ", classes.Where(c => !string.IsNullOrWhiteSpace(c)));
+            }
+        }
+
         private string BasePaddingClass => Size switch
         {
             ComponentSize.Sm => "px-3 py-1.5",

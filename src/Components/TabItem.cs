@@ -13,7 +13,7 @@ namespace RalvoVio.Components
     /// can internally re-render or change the data.
     /// </para>
     /// </summary>
-    public class TabItem : ComponentBase, IDisposable
+    public class TabItem : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
     {
         private List<FieldIdentifier> _fieldIdentifiers = [];
         private bool _autoHasErrors = false;

@@ -226,6 +226,27 @@ public partial class TextInput : InputComponentBase<string>
         }
     }
 
+    /// <summary>Generates the input's classes: fixed base classes, then size, border, shadow, state and padding</summary>
+    private string InputClasses
+    {
+        get
+        {
+            var classes = new List<string>
+            {
+                "w-full",
+                "bg-white dark:bg-bw-neutral-900",
+                "text-bw-neutral-900 dark:text-bw-neutral-50",
+                "placeholder:text-bw-neutral-400 dark:placeholder:text-bw-neutral-500",
+                InputSizeClass,
+                InputBorderClass,
+                InputShadowClass,
+                InputStateClass,
+                PrefixIcon.HasValue ? PrefixPaddingClass : SuffixIcon.HasValue ? SuffixPaddingClass : BasePaddingClass
+            };
+            return string.Join(" ", classes.Where(c => !string.IsNullOrWhiteSpace(c)));
+        }
+    }
+
     /// <summary>Returns padding class for normal input</summary>
     private string BasePaddingClass => Size switch
     {

@@ -7,7 +7,7 @@ namespace RalvoVio.Components;
 /// through <see cref="ThemeService"/> and keeps itself in sync with the
 /// resolved theme.
 /// </summary>
-public partial class ThemeToggle : ComponentBase, IDisposable
+public partial class ThemeToggle : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
 {
     [Inject]
     private ThemeService ThemeService { get; set; } = default!;

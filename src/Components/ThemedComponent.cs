@@ -7,7 +7,7 @@ namespace RalvoVio.Components;
 /// Wrapper that initializes the theme once rendered and re-renders its child content whenever the
 /// theme changes.
 /// </summary>
-public class ThemedComponent : ComponentBase, IDisposable
+public class ThemedComponent : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
 {
     [Inject]
     private ThemeService ThemeService { get; set; } = default!;

@@ -8,7 +8,7 @@ namespace RalvoVio.Components;
 /// area, optional sidebar/navbar/footer. Shows the sidebar on md+ screens and
 /// uses a hamburger button in the navbar on mobile to open it as a drawer.
 /// </summary>
-public partial class ThemedLayout : ComponentBase
+public partial class ThemedLayout : Microsoft.AspNetCore.Components.ComponentBase
 {
     // Sidebar open state — used for mobile drawer and desktop collapse
     private bool _sidebarOpen;

@@ -8,7 +8,7 @@ namespace RalvoVio.Components;
 /// from data pushed through <see cref="ToastService"/>, but can be instantiated
 /// directly in markup.
 /// </summary>
-public partial class Toast : ComponentBase, IDisposable
+public partial class Toast : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
 {
 	// ── Parameters ───────────────────────────────────────────────────────────
 

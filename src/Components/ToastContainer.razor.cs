@@ -7,7 +7,7 @@ namespace RalvoVio.Components;
 /// Renders toasts pushed through <see cref="ToastService"/>, positioned on
 /// screen. Drop a single instance in your layout.
 /// </summary>
-public partial class ToastContainer : ComponentBase, IDisposable
+public partial class ToastContainer : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
 {
 	// ── Parameters ──────────────────────────────────────────────────────────
 

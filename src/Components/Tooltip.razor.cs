@@ -9,7 +9,7 @@ namespace RalvoVio.Components;
 /// Hover popup around ChildContent. A JS module positions it after the first render; CSS
 /// group-hover is the fallback when the module cannot load.
 /// </summary>
-public class Tooltip : ComponentBase, IAsyncDisposable
+public class Tooltip : Microsoft.AspNetCore.Components.ComponentBase, IAsyncDisposable
 {
     private ElementReference _containerRef;
     private IJSObjectReference? _jsModule;

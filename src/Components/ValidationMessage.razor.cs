@@ -9,7 +9,7 @@ namespace RalvoVio.Components;
 /// Lists the EditContext messages for one field and refreshes whenever validation state changes.
 /// Renders nothing while the field has no messages.
 /// </summary>
-public class ValidationMessage<TValue> : ComponentBase, IDisposable
+public class ValidationMessage<TValue> : Microsoft.AspNetCore.Components.ComponentBase, IDisposable
 {
     private IEnumerable<string> _validationMessages = Array.Empty<string>();
     private FieldIdentifier _fieldIdentifier;

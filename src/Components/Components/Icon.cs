@@ -1,5 +1,6 @@
 using RalvoVio.Components.Utils;
 using RalvoVio.Enums;
+using IconName = RalvoVio.Components.Enums.IconName;
 using Microsoft.AspNetCore.Components;
 
 namespace RalvoVio.Components.Components;
@@ -189,7 +190,7 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
     /// </summary>
     protected override void OnParametersSet()
     {
-        var content = IconWrapper.GetIconContent(Name, Variant);
+        var content = IconWrapper.GetIconContent(Name, (RalvoVio.Components.Enums.IconVariant)Variant);
         if (content != null)
         {
             _svgContent = PostProcessContent(content);

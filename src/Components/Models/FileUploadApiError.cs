@@ -1,5 +1,3 @@
-using RalvoVio.Components.ValueObjects;
-
 namespace RalvoVio.Components.Models;
 
 /// <summary>
