@@ -28,11 +28,12 @@ public class Button : ComponentBase
         string.Join(' ', AllStyles().Where(s => !string.IsNullOrEmpty(s)));
 
     /// <summary>
-    /// CustomClass comes last, after the button's own display and colour classes.
+    /// CustomClass comes last; bw-button, the display, sits in the stylesheet's components layer, so
+    /// a display utility there, such as Sidebar's "hidden md:inline-flex", wins over it.
     /// </summary>
     private IEnumerable<string?> AllClasses()
     {
-        yield return "inline-flex items-center justify-center gap-2 font-medium transition-colors cursor-pointer focus:outline-none focus-visible:ring-2 focus-visible:ring-bw-primary-500/40";
+        yield return "bw-button items-center justify-center gap-2 font-medium transition-colors cursor-pointer focus:outline-none focus-visible:ring-2 focus-visible:ring-bw-primary-500/40";
         yield return SizeClasses;
         yield return Variant switch
         {
