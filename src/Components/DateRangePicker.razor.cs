@@ -543,6 +543,13 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
         _view = CalendarView.MonthsRight;
     }
 
+    /// <summary>
+    /// From a panel's month view to its year view; DrillUpLeft or DrillUpRight already set the year
+    /// block.
+    /// </summary>
+    private void DrillUpToYears() =>
+        _view = _view == CalendarView.MonthsLeft ? CalendarView.YearsLeft : CalendarView.YearsRight;
+
     private void DrillUpActive()
     {
         if (_mobileShowRight)
@@ -750,6 +757,10 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
             classes.Add(MarginRightClasses);
             classes.Add(MarginBottomClasses);
             classes.Add(MarginLeftClasses);
+            classes.Add(PaddingTopClasses);
+            classes.Add(PaddingRightClasses);
+            classes.Add(PaddingBottomClasses);
+            classes.Add(PaddingLeftClasses);
             if (!string.IsNullOrEmpty(CustomClass)) classes.Add(CustomClass);
             return string.Join(" ", classes.Where(c => !string.IsNullOrEmpty(c)));
         }
@@ -765,7 +776,11 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
                 ComputedMarginTopStyle,
                 ComputedMarginRightStyle,
                 ComputedMarginBottomStyle,
-                ComputedMarginLeftStyle
+                ComputedMarginLeftStyle,
+                ComputedPaddingTopStyle,
+                ComputedPaddingRightStyle,
+                ComputedPaddingBottomStyle,
+                ComputedPaddingLeftStyle
             };
             return string.Join(" ", styles.Where(s => !string.IsNullOrEmpty(s)));
         }
@@ -1016,6 +1031,24 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
     private string ComputedMarginRightStyle => SpacingStyle(EffectiveMarginRight, "mr");
     private string ComputedMarginBottomStyle => SpacingStyle(EffectiveMarginBottom, "mb");
     private string ComputedMarginLeftStyle => SpacingStyle(EffectiveMarginLeft, "ml");
+
+    /// <summary>
+    /// A per-side padding overrides the shared Padding for that side only.
+    /// </summary>
+    private string? EffectivePaddingTop => PaddingTop ?? Padding;
+    private string? EffectivePaddingRight => PaddingRight ?? Padding;
+    private string? EffectivePaddingBottom => PaddingBottom ?? Padding;
+    private string? EffectivePaddingLeft => PaddingLeft ?? Padding;
+
+    private string PaddingTopClasses => Spacing(EffectivePaddingTop, "pt");
+    private string PaddingRightClasses => Spacing(EffectivePaddingRight, "pr");
+    private string PaddingBottomClasses => Spacing(EffectivePaddingBottom, "pb");
+    private string PaddingLeftClasses => Spacing(EffectivePaddingLeft, "pl");
+
+    private string ComputedPaddingTopStyle => SpacingStyle(EffectivePaddingTop, "pt");
+    private string ComputedPaddingRightStyle => SpacingStyle(EffectivePaddingRight, "pr");
+    private string ComputedPaddingBottomStyle => SpacingStyle(EffectivePaddingBottom, "pb");
+    private string ComputedPaddingLeftStyle => SpacingStyle(EffectivePaddingLeft, "pl");
 
     /// <summary>
     /// A null value produces no class at all, and the empty string is then filtered out of

@@ -87,9 +87,9 @@ public class Dialog : Microsoft.AspNetCore.Components.ComponentBase
 
         builder.OpenElement(4, "div");
         builder.AddAttribute(5, "class", "fixed inset-0 z-50 flex items-center justify-center p-4");
-        // The z-50 layer covers the whole viewport, so it stops click propagation to keep clicks
-        // around the panel from reaching the page.
-        builder.AddEventStopPropagationAttribute(6, "onclick", true);
+        // The z-50 layer covers the whole viewport, backdrop included, so a click beside the panel
+        // lands here and counts as a backdrop click.
+        builder.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, HandleBackdropClick));
 
         builder.OpenElement(7, "div");
         builder.AddAttribute(8, "class", "bg-white dark:bg-bw-neutral-900 rounded-2xl shadow-xl w-full overflow-hidden " + SizeClass);

@@ -41,12 +41,14 @@ public class DialogContainer : Microsoft.AspNetCore.Components.ComponentBase, ID
 
     private void HandleResult(bool? result)
     {
-        // Clears the dialog after completing it, so a second result arriving for the same dialog
-        // is dropped.
+        // Clears the dialog before completing it, so a second result arriving for the same dialog
+        // is dropped: Complete runs the caller's continuation inline, and that may already have
+        // requested the next dialog.
         if (_currentDialog is not null)
         {
-            DialogService.Complete(_currentDialog, result);
+            var dialog = _currentDialog;
             _currentDialog = null;
+            DialogService.Complete(dialog, result);
             StateHasChanged();
         }
     }
