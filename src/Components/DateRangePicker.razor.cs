@@ -544,11 +544,15 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
     }
 
     /// <summary>
-    /// From a panel's month view to its year view; DrillUpLeft or DrillUpRight already set the year
-    /// block.
+    /// From a panel's month view to its year view, on the year block holding that panel's current
+    /// year (paging in the month view may have left the block DrillUpLeft or DrillUpRight set).
     /// </summary>
-    private void DrillUpToYears() =>
+    private void DrillUpToYears()
+    {
+        var year = _view == CalendarView.MonthsLeft ? _leftMonth.Year : RightMonth.Year;
+        _yearRangeStart = year - (year % 12);
         _view = _view == CalendarView.MonthsLeft ? CalendarView.YearsLeft : CalendarView.YearsRight;
+    }
 
     private void DrillUpActive()
     {

@@ -366,7 +366,9 @@ public class Dropdown_2<TValue> : InputComponentBase<TValue>, IAsyncDisposable
         builder.AddAttribute(15, "aria-invalid", HasErrors ? "true" : null);
         builder.AddAttribute(16, "aria-label", Placeholder);
         builder.AddAttribute(17, "disabled", Disabled);
-        builder.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleOpen));
+        // A click with Detail 0 is the one the browser makes from Enter or Space, which
+        // HandleTriggerKeyDown already handled.
+        builder.AddAttribute(18, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, e => e.Detail == 0 ? Task.CompletedTask : ToggleOpen()));
         builder.AddAttribute(19, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleTriggerKeyDown));
         builder.AddElementReferenceCapture(20, value => _triggerButton = value);
 
@@ -404,6 +406,9 @@ public class Dropdown_2<TValue> : InputComponentBase<TValue>, IAsyncDisposable
                 builder.AddAttribute(37, "class", "px-3 py-2 border-b border-bw-neutral-200 dark:border-bw-neutral-700");
                 builder.OpenElement(38, "input");
                 builder.AddAttribute(39, "type", "text");
+                // An empty form attribute ties the filter to no form, so Enter picks an item
+                // without submitting an enclosing one.
+                builder.AddAttribute(61, "form", "");
                 builder.AddAttribute(40, "class", "w-full px-3 py-1.5 text-sm bg-bw-neutral-50 dark:bg-bw-neutral-800 border border-bw-neutral-200 dark:border-bw-neutral-700 rounded-lg text-bw-neutral-900 dark:text-bw-neutral-50 focus:outline-none focus:ring-2 focus:ring-bw-primary-500 focus:border-transparent placeholder-bw-neutral-400 dark:placeholder-bw-neutral-500");
                 builder.AddAttribute(41, "placeholder", FilterPlaceholder);
                 builder.AddAttribute(42, "value", _filterText);

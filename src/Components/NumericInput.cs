@@ -434,6 +434,7 @@ namespace RalvoVio.Components
             // lose the helper text.
             __builder.AddAttribute(26, "aria-describedby", _hasDescriptions ? $"{ComponentId}-description" : null);
             __builder.AddAttribute(27, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
+            __builder.SetUpdatesAttributeName("value");
             __builder.AddAttribute(28, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, HandleBlur));
             __builder.AddAttribute(29, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
             // The default is not prevented, so arrow keys still move the caret in the browser

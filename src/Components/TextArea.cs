@@ -252,6 +252,7 @@ namespace RalvoVio.Components
             __builder.AddAttribute(17, "aria-invalid", HasErrors ? "true" : null);
             __builder.AddAttribute(18, "aria-describedby", _hasDescriptions ? ComponentId + "-description" : null);
             __builder.AddAttribute(19, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
+            __builder.SetUpdatesAttributeName("value");
             __builder.AddAttribute(20, "value", _internalValue);
             // The element reference is captured here; FocusAsync needs the component to have
             // rendered at least once.

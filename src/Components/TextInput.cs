@@ -391,6 +391,7 @@ public partial class TextInput : InputComponentBase<string>
         // oninput fires on every keystroke, unlike onchange. This keeps Value and the counter
         // current while the user types.
         builder.AddAttribute(27, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
+        builder.SetUpdatesAttributeName("value");
         builder.AddElementReferenceCapture(28, element => _inputElement = element);
         builder.CloseElement();
 
