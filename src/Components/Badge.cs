@@ -48,7 +48,9 @@ public class Badge : ComponentBase
         // hold no text.
         yield return Variant == BadgeVariant.Dot ? DotSizeClasses : SizeClasses;
         yield return ColorClasses;
-        yield return WidthClasses;
+        // The default w-auto would beat a Dot's own width, so a Dot takes width classes only when
+        // a Width is given.
+        if (Variant != BadgeVariant.Dot || Width != "auto") yield return WidthClasses;
         yield return MarginTopClasses;
         yield return MarginRightClasses;
         yield return MarginBottomClasses;

@@ -239,22 +239,11 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
         // Handle color for different variants
         string effectiveColor = CustomColor ?? ColorToCss(Color);
 
-        // Fill icons colour through fill; the other variants colour only stroke attributes set to
-        // currentColor.
-        if (Variant == IconVariant.Fill)
-        {
-            processed = Regex.Replace(
-                processed,
-                @"fill=""currentColor""",
-                $@"fill=""{effectiveColor}""");
-        }
-        else
-        {
-            processed = Regex.Replace(
-                processed,
-                @"stroke=""currentColor""",
-                $@"stroke=""{effectiveColor}""");
-        }
+        // The icon data paints every variant through fill="currentColor", so the colour goes there.
+        processed = Regex.Replace(
+            processed,
+            @"fill=""currentColor""",
+            $@"fill=""{effectiveColor}""");
 
         return processed;
     }

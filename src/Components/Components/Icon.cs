@@ -233,23 +233,13 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
 
         // Apply color override for the main stroke/fill
         var colorValue = CustomColor ?? ColorToCss(Color);
-        // Fill icons are coloured through fill and all other variants through stroke. Only
-        // attributes that literally read currentColor change, so hard-coded colours stay as they
-        // are.
-        if (Variant == IconVariant.Fill)
-        {
-            content = System.Text.RegularExpressions.Regex.Replace(
-                content,
-                @"fill=""currentColor""",
-                $@"fill=""{colorValue}""");
-        }
-        else
-        {
-            content = System.Text.RegularExpressions.Regex.Replace(
-                content,
-                @"stroke=""currentColor""",
-                $@"stroke=""{colorValue}""");
-        }
+        // The icon data paints every variant through fill="currentColor", so the colour goes
+        // there. Only attributes that literally read currentColor change, so hard-coded colours
+        // stay as they are.
+        content = System.Text.RegularExpressions.Regex.Replace(
+            content,
+            @"fill=""currentColor""",
+            $@"fill=""{colorValue}""");
 
         return content;
     }
