@@ -202,7 +202,8 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
         }
         else
         {
-            await SetValue(today);
+            // Clamped like a picked day, so a MinDate later today is kept.
+            await SetValue(ClampToRange(today));
             CloseCalendar();
         }
     }

@@ -278,9 +278,8 @@ public partial class DatePicker<TValue> : InputComponentBase<TValue>, IAsyncDisp
         }
         else
         {
-            // Without time, today is written unclamped. The IsDayDisabled check above already
-            // keeps it inside the date range.
-            await SetValueGeneric(today);
+            // Without time, today is clamped like a picked day, so a MinDate later today is kept.
+            await SetValueGeneric(ClampToRange(today));
             CloseCalendar();
         }
     }

@@ -666,9 +666,9 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
         var startOffset = ((int)firstOfMonth.DayOfWeek - firstDayOfWeek + 7) % 7;
         var daysInMonth = DateTime.DaysInMonth(month.Year, month.Month);
         var start = GetDateTime(StartDate);
-        // While waiting for an end date with none set, the hovered day stands in as the range end,
-        // so the preview drawn by MakeCell follows the pointer.
-        var rangeEnd = GetDateTime(EndDate) ?? (_phase == SelectionPhase.WaitingForEnd ? _hoverDate : null);
+        // While waiting for an end date with none set, MakeCell draws the hover band up to the
+        // hovered day, so the preview follows the pointer.
+        var rangeEnd = GetDateTime(EndDate);
 
         for (var i = 0; i < startOffset; i++)
         {

@@ -114,7 +114,7 @@ public class DialogService
         Show(message, title, ComponentColor.Success, DialogSize.Md, "OK", null);
 
     public Task Warning(string message, string? title = null) =>
-        Show(message, title, ComponentColor.Warning, DialogSize.Md, "OK", "Cancel");
+        Show(message, title, ComponentColor.Warning, DialogSize.Md, "OK", null);
 
     /// <summary>
     /// TrySetResult makes a second completion of the same item a no-op for the result. The

@@ -88,8 +88,7 @@ public class Dropdown_2<TValue> : InputComponentBase<TValue>, IAsyncDisposable
             if (Value is null) return null;
             // If Value is not found in Items, this returns null and the trigger shows the
             // Placeholder instead.
-            var item = Items.FirstOrDefault(i => ItemsEqual(i, Value));
-            return item is null ? null : TextSelector(item);
+            return Items.Where(i => ItemsEqual(i, Value)).Select(TextSelector).FirstOrDefault();
         }
     }
 

@@ -153,8 +153,7 @@ public partial class Dropdown<TValue, TItem> : InputComponentBase<TValue>, IAsyn
                 return null;
 
             // If several items resolve to the same value, the first one wins.
-            var selected = Items.FirstOrDefault(IsSelectedItem);
-            return selected is null ? null : TextSelector(selected);
+            return Items.Where(IsSelectedItem).Select(TextSelector).FirstOrDefault();
         }
     }
 

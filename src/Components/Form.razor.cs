@@ -87,10 +87,11 @@ public class Form<TModel> : Microsoft.AspNetCore.Components.ComponentBase, IDisp
     private async Task HandleSubmit(EditContext editContext)
     {
         // Keeps the stored context in step with the one EditForm passes in, so Validate and Submit
-        // act on the same context.
+        // act on the same context. Validation is awaited, so a validator's async rules run too.
         if (!ReferenceEquals(_editContext, editContext)) _editContext = editContext;
 
-        if (editContext.Validate())
+        await _validationAdapter!.ValidateModelAsync();
+        if (!editContext.GetValidationMessages().Any())
             await HandleValidSubmit();
         else
             await HandleInvalidSubmit();
@@ -120,7 +121,8 @@ public class Form<TModel> : Microsoft.AspNetCore.Components.ComponentBase, IDisp
     {
         // Does nothing before the first parameter set; neither submit callback is raised.
         if (_editContext == null) return;
-        if (_editContext.Validate())
+        await _validationAdapter!.ValidateModelAsync();
+        if (!_editContext.GetValidationMessages().Any())
             await HandleValidSubmit();
         else
             await HandleInvalidSubmit();

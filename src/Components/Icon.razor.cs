@@ -223,7 +223,7 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
             processed = Regex.Replace(
                 processed,
                 @"stroke-width=""[^""]*""",
-                $@"stroke-width=""{StrokeWidth}""");
+                $@"stroke-width=""{System.Net.WebUtility.HtmlEncode(StrokeWidth)}""");
         }
 
         // Duotone opacity is part of the SVG markup, not a CSS class.
@@ -243,7 +243,7 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
         processed = Regex.Replace(
             processed,
             @"fill=""currentColor""",
-            $@"fill=""{effectiveColor}""");
+            $@"fill=""{System.Net.WebUtility.HtmlEncode(effectiveColor)}""");
 
         return processed;
     }
@@ -263,11 +263,11 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
             builder.AddAttribute(6, "style", CombinedStyle);
             builder.AddAttribute(7, "role", "img");
             // Screen readers skip the icon unless a non-blank label is given.
-            builder.AddAttribute(8, "aria-hidden", !HasAccessibleLabel);
+            builder.AddAttribute(8, "aria-hidden", HasAccessibleLabel ? null : "true");
             builder.AddAttribute(9, "aria-label", AriaLabel);
             builder.AddMultipleAttributes(10, AdditionalAttributes);
-            // The processed markup is inserted as raw HTML without encoding, so CustomColor and
-            // StrokeWidth land in it verbatim.
+            // The processed markup is inserted as raw HTML. CustomColor and StrokeWidth were
+            // HTML-encoded into it, so they stay inside their attributes.
             builder.AddContent(11, new MarkupString(_svgContent));
             builder.CloseElement();
             return;

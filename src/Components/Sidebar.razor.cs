@@ -222,8 +222,9 @@ public class Sidebar : ComponentBase
                 global::Microsoft.AspNetCore.Components.Web.WebRenderTreeBuilderExtensions.AddEventStopPropagationAttribute(__builder2, 12, "onclick", true);
                 __builder2.AddMultipleAttributes(13, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(AdditionalAttributes));
 
-                // Header section
-                if (EffectiveShowCollapseToggle || Header is not null)
+                // Header section. Collapsed, it holds only the expand toggle, so without the toggle
+                // there is none.
+                if (EffectiveShowCollapseToggle || Header is not null && !IsCollapsed)
                 {
                     global::System.Object headerClass = HeaderSectionClasses + " shrink-0";
                     __builder2.OpenElement(14, "div");

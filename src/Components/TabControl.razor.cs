@@ -39,12 +39,16 @@ public partial class TabControl : ComponentBase
 
     /// <summary>
     /// Panels register themselves through the cascaded TabControl. The Contains check stops a panel
-    /// from being added twice, so it never shows up twice in the strip or the accordion.
+    /// from being added twice, so it never shows up twice in the strip or the accordion. A panel
+    /// added after the first render asks for a render, so the strip and accordion include it.
     /// </summary>
     internal void AddPanel(TabItem panel)
     {
         if (!_panels.Contains(panel))
+        {
             _panels.Add(panel);
+            StateHasChanged();
+        }
     }
 
     internal void RemovePanel(TabItem panel)

@@ -268,10 +268,10 @@ public partial class TextInput : InputComponentBase<string>
     /// <summary>Returns padding class when suffix icon is present</summary>
     private string SuffixPaddingClass => Size switch
     {
-        ComponentSize.Sm => "pl-3 py-1.5",
-        ComponentSize.Md => "pl-4 py-2",
-        ComponentSize.Lg => "pl-5 py-3",
-        _ => "pl-4 py-2"
+        ComponentSize.Sm => "pl-3 pr-9 py-1.5",
+        ComponentSize.Md => "pl-4 pr-10 py-2",
+        ComponentSize.Lg => "pl-5 pr-12 py-3",
+        _ => "pl-4 pr-10 py-2"
     };
 
     /// <summary>Returns CSS for prefix icon positioning</summary>

@@ -34,26 +34,32 @@ public partial class ToastContainer : Microsoft.AspNetCore.Components.ComponentB
 	}
 
 	/// <summary>
-	/// Service events can be raised off the renderer's thread, hence InvokeAsync below rather than
-	/// a direct StateHasChanged.
+	/// Service events can be raised off the renderer's thread, hence InvokeAsync below: the list
+	/// changes and the render run on the renderer, never beside a render that reads the list.
 	/// </summary>
 	private void HandleToastAdded(ToastItem item)
 	{
-		_toasts.Add(item);
-		// Trims from the front, the oldest entry, until the count is within MaxToasts; with 5
-		// shown, a sixth drops the first.
-		while (_toasts.Count > MaxToasts)
+		_ = InvokeAsync(() =>
 		{
-			_toasts.RemoveAt(0);
-		}
-		_ = InvokeAsync(StateHasChanged);
+			_toasts.Add(item);
+			// Trims from the front, the oldest entry, until the count is within MaxToasts; with 5
+			// shown, a sixth drops the first.
+			while (_toasts.Count > MaxToasts)
+			{
+				_toasts.RemoveAt(0);
+			}
+			StateHasChanged();
+		});
 	}
 
 	private void HandleToastRemoved(string id)
 	{
-		// RemoveAll tolerates an id already gone, as when the toast closed itself first.
-		_toasts.RemoveAll(t => t.Id == id);
-		_ = InvokeAsync(StateHasChanged);
+		_ = InvokeAsync(() =>
+		{
+			// RemoveAll tolerates an id already gone, as when the toast closed itself first.
+			_toasts.RemoveAll(t => t.Id == id);
+			StateHasChanged();
+		});
 	}
 
 	/// <summary>

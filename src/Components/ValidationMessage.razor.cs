@@ -13,6 +13,7 @@ public class ValidationMessage<TValue> : Microsoft.AspNetCore.Components.Compone
 {
     private IEnumerable<string> _validationMessages = Array.Empty<string>();
     private FieldIdentifier _fieldIdentifier;
+    private EditContext? _subscribedContext;
 
     [Parameter, EditorRequired] public Expression<Func<TValue>> For { get; set; } = default!;
     [Parameter] public string? CustomClass { get; set; }
@@ -38,19 +39,28 @@ public class ValidationMessage<TValue> : Microsoft.AspNetCore.Components.Compone
                 "ValidationMessage requires a value for the For parameter.");
         }
 
+        // A new EditContext from the parent takes the handler over from the previous one.
+        if (EditContext != _subscribedContext)
+        {
+            if (_subscribedContext != null) _subscribedContext.OnValidationStateChanged -= OnValidationStateChanged;
+            EditContext.OnValidationStateChanged += OnValidationStateChanged;
+            _subscribedContext = EditContext;
+        }
+
         _fieldIdentifier = FieldIdentifier.Create(For);
         _validationMessages = EditContext.GetValidationMessages(_fieldIdentifier);
     }
 
     /// <summary>
-    /// Runs once, so the handler stays on the first EditContext seen. Dispose removes it from that
-    /// same context.
+    /// Runs once, on the first EditContext seen; OnParametersSet moves the handler when the context
+    /// changes. Dispose removes it from the context it is on.
     /// </summary>
     protected override void OnInitialized()
     {
         if (EditContext != null)
         {
             EditContext.OnValidationStateChanged += OnValidationStateChanged;
+            _subscribedContext = EditContext;
         }
     }
 
@@ -89,9 +99,9 @@ public class ValidationMessage<TValue> : Microsoft.AspNetCore.Components.Compone
 
     public void Dispose()
     {
-        if (EditContext != null)
+        if (_subscribedContext != null)
         {
-            EditContext.OnValidationStateChanged -= OnValidationStateChanged;
+            _subscribedContext.OnValidationStateChanged -= OnValidationStateChanged;
         }
     }
 }

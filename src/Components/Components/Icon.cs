@@ -216,7 +216,7 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
             content = System.Text.RegularExpressions.Regex.Replace(
                 content,
                 @"stroke-width=""[^""]*""",
-                $@"stroke-width=""{StrokeWidth}""");
+                $@"stroke-width=""{System.Net.WebUtility.HtmlEncode(StrokeWidth)}""");
         }
 
         // Apply DuotoneOpacity override (for duotone variant shadow layer)
@@ -239,7 +239,7 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
         content = System.Text.RegularExpressions.Regex.Replace(
             content,
             @"fill=""currentColor""",
-            $@"fill=""{colorValue}""");
+            $@"fill=""{System.Net.WebUtility.HtmlEncode(colorValue)}""");
 
         return content;
     }
@@ -266,11 +266,11 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
             __builder.AddAttribute(7, "role", "img");
             // The icon is hidden from assistive technology unless it has a non-blank label. A
             // whitespace-only AriaLabel still gets written but stays hidden.
-            __builder.AddAttribute(8, "aria-hidden", !HasAccessibleLabel);
+            __builder.AddAttribute(8, "aria-hidden", HasAccessibleLabel ? null : "true");
             __builder.AddAttribute(9, "aria-label", AriaLabel);
             __builder.AddMultipleAttributes(10, AdditionalAttributes);
-            // The processed SVG is injected as raw markup without encoding, so CustomColor and
-            // StrokeWidth text reaches the DOM as written.
+            // The processed SVG is injected as raw markup. CustomColor and StrokeWidth were
+            // HTML-encoded into it, so their text stays inside its attributes.
             __builder.AddContent(11, (MarkupString)_svgContent);
             __builder.CloseElement();
         }

@@ -54,12 +54,12 @@ public static class FileUploadInfoExtensions
         };
     }
 
-    public static IList<FileUploadInfo> ToFileUploadInfoList(
+    public static async Task<IList<FileUploadInfo>> ToFileUploadInfoListAsync(
         this IList<IBrowserFile> browserFiles,
         long maxAllowedSize = 10L * 1024 * 1024)
     {
-        // This blocks on async reads with .Result. Any failure surfaces as an AggregateException,
-        // and the order of results matches the input order.
-        return Task.WhenAll(browserFiles.Select(file => file.ToFileUploadInfoAsync(maxAllowedSize))).Result;
+        // The reads are awaited, never blocked on, so the renderer that delivers the browser's
+        // data stays free. The order of results matches the input order.
+        return await Task.WhenAll(browserFiles.Select(file => file.ToFileUploadInfoAsync(maxAllowedSize)));
     }
 }

@@ -116,8 +116,8 @@ Console.WriteLine($"[FVA] OnValidationRequested fired. _validator is null: {_val
 
         _messageStore.Clear();
 
-        // This validates synchronously. A validator with async-only rules may throw here, because
-        // this path has no catch.
+        // This validates synchronously, for EditContext.Validate. A validator with async-only rules
+        // may throw here, because this path has no catch; a submit uses ValidateModelAsync.
         var context = new ValidationContext<object>(_editContext.Model);
         var result = _validator.Validate(context);
 
@@ -140,10 +140,11 @@ Console.WriteLine($"[FVA] OnValidationRequested fired. _validator is null: {_val
     }
 
     /// <summary>
-    /// This is the async counterpart of ValidateModel. On a validator exception it returns after
-    /// clearing, which leaves no messages at all.
+    /// This is the async counterpart of ValidateModel, which the form awaits on submit so async
+    /// rules run. On a validator exception it returns after clearing, which leaves no messages at
+    /// all.
     /// </summary>
-    private async Task ValidateModelAsync()
+    internal async Task ValidateModelAsync()
     {
         if (_validator is null) return;
 
