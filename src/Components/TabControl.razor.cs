@@ -39,8 +39,9 @@ public partial class TabControl : ComponentBase
 
     /// <summary>
     /// Panels register themselves through the cascaded TabControl. The Contains check stops a panel
-    /// from being added twice, so it never shows up twice in the strip or the accordion. A panel
-    /// added after the first render asks for a render, so the strip and accordion include it.
+    /// from being added twice, so it never shows up twice in the strip or the accordion. Panels
+    /// register while the child content renders, after this component has built its strip, so each
+    /// new one asks for a render that puts it in the strip and the accordion.
     /// </summary>
     internal void AddPanel(TabItem panel)
     {
@@ -74,15 +75,6 @@ public partial class TabControl : ComponentBase
         // Resynced from ActiveIndex on every parameter set, so a parent-driven change also moves
         // the accordion. A negative ActiveIndex leaves every accordion item collapsed.
         _mobileAccordionIndex = ActiveIndex >= 0 ? ActiveIndex : null;
-    }
-
-    protected override void OnAfterRender(bool firstRender)
-    {
-        // Panels register while the child content renders, which happens after this component has
-        // already built its strip. The extra render on the first pass lets the strip and accordion
-        // include them.
-        if (firstRender)
-            StateHasChanged();
     }
 
     private async Task SelectTab(int index)

@@ -39,7 +39,8 @@ public class ValidationMessage<TValue> : Microsoft.AspNetCore.Components.Compone
                 "ValidationMessage requires a value for the For parameter.");
         }
 
-        // A new EditContext from the parent takes the handler over from the previous one.
+        // The handler goes on the first EditContext seen, and a new one from the parent takes it
+        // over from the previous one. Dispose removes it from the context it is on.
         if (EditContext != _subscribedContext)
         {
             if (_subscribedContext != null) _subscribedContext.OnValidationStateChanged -= OnValidationStateChanged;
@@ -49,19 +50,6 @@ public class ValidationMessage<TValue> : Microsoft.AspNetCore.Components.Compone
 
         _fieldIdentifier = FieldIdentifier.Create(For);
         _validationMessages = EditContext.GetValidationMessages(_fieldIdentifier);
-    }
-
-    /// <summary>
-    /// Runs once, on the first EditContext seen; OnParametersSet moves the handler when the context
-    /// changes. Dispose removes it from the context it is on.
-    /// </summary>
-    protected override void OnInitialized()
-    {
-        if (EditContext != null)
-        {
-            EditContext.OnValidationStateChanged += OnValidationStateChanged;
-            _subscribedContext = EditContext;
-        }
     }
 
     private void OnValidationStateChanged(object? sender, ValidationStateChangedEventArgs e)
