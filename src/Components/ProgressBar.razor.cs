@@ -119,68 +119,66 @@ public class ProgressBar : ComponentBase
     /// </summary>
     private bool ShowValueInsideBar => ShowValue && Size == ComponentSize.Lg && ClampedValue >= 10m;
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
+        builder.OpenElement(0, "div");
+        builder.AddAttribute(1, "class", ContainerClasses);
+        builder.AddAttribute(2, "style", ComputedStyle);
+        builder.AddMultipleAttributes(3, AdditionalAttributes);
+
+        // The header row is emitted only when it has something to hold: a non-blank label, or
+        // a value that is not being drawn inside the bar.
+        if (!string.IsNullOrWhiteSpace(Label) || (ShowValue && !ShowValueInsideBar))
         {
-            __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "class", ContainerClasses);
-            __builder.AddAttribute(2, "style", ComputedStyle);
-            __builder.AddMultipleAttributes(3, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(AdditionalAttributes));
+            builder.OpenElement(4, "div");
+            builder.AddAttribute(5, "class", "flex items-center justify-between");
 
-            // The header row is emitted only when it has something to hold: a non-blank label, or
-            // a value that is not being drawn inside the bar.
-            if (!string.IsNullOrWhiteSpace(Label) || (ShowValue && !ShowValueInsideBar))
+            if (!string.IsNullOrWhiteSpace(Label))
             {
-                __builder.OpenElement(4, "div");
-                __builder.AddAttribute(5, "class", "flex items-center justify-between");
-
-                if (!string.IsNullOrWhiteSpace(Label))
-                {
-                    __builder.OpenElement(6, "span");
-                    __builder.AddAttribute(7, "class", LabelClasses);
-                    __builder.AddContent(8, Label);
-                    __builder.CloseElement();
-                }
-
-                if (ShowValue && !ShowValueInsideBar)
-                {
-                    __builder.OpenElement(9, "span");
-                    __builder.AddAttribute(10, "class", ValueTextClasses);
-                    // Rounds to a whole number for display, so 42.5 shows as "42%" or "43%" by
-                    // decimal rounding, while aria-valuenow keeps the full decimal.
-                    __builder.AddContent(11, ClampedValue.ToString("0"));
-                    __builder.AddContent(12, "%");
-                    __builder.CloseElement();
-                }
-
-                __builder.CloseElement();
+                builder.OpenElement(6, "span");
+                builder.AddAttribute(7, "class", LabelClasses);
+                builder.AddContent(8, Label);
+                builder.CloseElement();
             }
 
-            __builder.OpenElement(13, "div");
-            __builder.AddAttribute(14, "class", TrackClasses);
-            __builder.AddAttribute(15, "role", "progressbar");
-            // Min and max are fixed at 0 and 100 to match the clamp range, so assistive tech reads
-            // the same scale the fill uses.
-            __builder.AddAttribute(16, "aria-valuenow", ClampedValue);
-            __builder.AddAttribute(17, "aria-valuemin", "0");
-            __builder.AddAttribute(18, "aria-valuemax", "100");
-
-            __builder.OpenElement(19, "div");
-            __builder.AddAttribute(20, "class", FillClasses);
-            __builder.AddAttribute(21, "style", FillStyle);
-
-            if (ShowValueInsideBar)
+            if (ShowValue && !ShowValueInsideBar)
             {
-                __builder.OpenElement(22, "span");
-                __builder.AddAttribute(23, "class", FillTextClasses);
-                __builder.AddContent(24, ClampedValue.ToString("0"));
-                __builder.AddContent(25, "%");
-                __builder.CloseElement();
+                builder.OpenElement(9, "span");
+                builder.AddAttribute(10, "class", ValueTextClasses);
+                // Rounds to a whole number for display, so 42.5 shows as "42%" or "43%" by
+                // decimal rounding, while aria-valuenow keeps the full decimal.
+                builder.AddContent(11, ClampedValue.ToString("0"));
+                builder.AddContent(12, "%");
+                builder.CloseElement();
             }
 
-            __builder.CloseElement(); // fill
-            __builder.CloseElement(); // track
-            __builder.CloseElement(); // container
+            builder.CloseElement();
         }
+
+        builder.OpenElement(13, "div");
+        builder.AddAttribute(14, "class", TrackClasses);
+        builder.AddAttribute(15, "role", "progressbar");
+        // Min and max are fixed at 0 and 100 to match the clamp range, so assistive tech reads
+        // the same scale the fill uses.
+        builder.AddAttribute(16, "aria-valuenow", ClampedValue);
+        builder.AddAttribute(17, "aria-valuemin", "0");
+        builder.AddAttribute(18, "aria-valuemax", "100");
+
+        builder.OpenElement(19, "div");
+        builder.AddAttribute(20, "class", FillClasses);
+        builder.AddAttribute(21, "style", FillStyle);
+
+        if (ShowValueInsideBar)
+        {
+            builder.OpenElement(22, "span");
+            builder.AddAttribute(23, "class", FillTextClasses);
+            builder.AddContent(24, ClampedValue.ToString("0"));
+            builder.AddContent(25, "%");
+            builder.CloseElement();
+        }
+
+        builder.CloseElement(); // fill
+        builder.CloseElement(); // track
+        builder.CloseElement(); // container
     }
 }

@@ -1,5 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.AspNetCore.Components.Web;
 using RalvoVio.Components.Enums;
 
 namespace RalvoVio.Components;
@@ -193,133 +194,125 @@ public class Sidebar : ComponentBase
     private string FooterSectionClasses =>
         $"flex items-center {MatchedHeight} {SectionPx} border-t border-bw-neutral-200 dark:border-bw-neutral-700";
 
-    protected override void BuildRenderTree(RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
+        builder.OpenComponent<CascadingValue<bool>>(0);
+        builder.AddComponentParameter(1, "Value", IsCollapsed);
+        builder.AddComponentParameter(2, "Name", "SidebarCollapsed");
+        // The collapsed flag cascades under the name "SidebarCollapsed" so descendant items
+        // can hide their labels without it being passed to each one.
+        builder.AddComponentParameter(3, "ChildContent", (RenderFragment)(content =>
         {
-            __builder.OpenComponent<global::Microsoft.AspNetCore.Components.CascadingValue<bool>>(0);
-            __builder.AddComponentParameter(1, "Value", IsCollapsed);
-            __builder.AddComponentParameter(2, "Name", "SidebarCollapsed");
-            // The collapsed flag cascades under the name "SidebarCollapsed" so descendant items
-            // can hide their labels without it being passed to each one.
-            __builder.AddComponentParameter(3, "ChildContent", (RenderFragment)((__builder2) =>
+            // The backdrop exists only while the panel is open and is hidden from md up.
+            // Clicking it closes the panel, and it sits at z-40 beneath the panel's z-50.
+            if (IsOpen)
             {
-                // The backdrop exists only while the panel is open and is hidden from md up.
-                // Clicking it closes the panel, and it sits at z-40 beneath the panel's z-50.
-                if (IsOpen)
-                {
-                    __builder2.OpenElement(4, "div");
-                    __builder2.AddAttribute(5, "class", "fixed inset-0 z-40 bg-black/50 md:hidden");
-                    __builder2.AddAttribute(6, "onclick", global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, CloseOnMobile));
-                    __builder2.AddAttribute(7, "aria-hidden", "true");
-                    __builder2.CloseElement();
-                }
-                __builder2.OpenElement(8, "nav");
-                __builder2.AddAttribute(9, "class", PanelClasses);
-                __builder2.AddAttribute(10, "style", PanelStyle);
-                __builder2.AddAttribute(11, "aria-label", "Sidebar navigation");
-                // Stopping click propagation keeps clicks inside the panel from reaching
-                // surrounding click handlers.
-                global::Microsoft.AspNetCore.Components.Web.WebRenderTreeBuilderExtensions.AddEventStopPropagationAttribute(__builder2, 12, "onclick", true);
-                __builder2.AddMultipleAttributes(13, global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck(AdditionalAttributes));
-
-                // Header section. Collapsed, it holds only the expand toggle, so without the toggle
-                // there is none.
-                if (EffectiveShowCollapseToggle || Header is not null && !IsCollapsed)
-                {
-                    global::System.Object headerClass = HeaderSectionClasses + " shrink-0";
-                    __builder2.OpenElement(14, "div");
-                    __builder2.AddAttribute(15, "class", headerClass);
-
-                    // When collapsed, the header holds only the expand button and the custom
-                    // Header content is dropped, because there is no room for it in the strip.
-                    if (IsCollapsed)
-                    {
-                        // Collapsed: icon-only expand button
-                        global::System.Object expandCallback = global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ToggleCollapse);
-                        __builder2.OpenComponent<global::RalvoVio.Components.Button>(16);
-                        __builder2.AddComponentParameter(17, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ButtonType>(RalvoVio.Components.Enums.ButtonType.Button));
-                        __builder2.AddComponentParameter(18, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ComponentSize>(RalvoVio.Components.Enums.ComponentSize.Md));
-                        __builder2.AddComponentParameter(19, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ButtonVariant>(RalvoVio.Components.Enums.ButtonVariant.Ghost));
-                        __builder2.AddComponentParameter(20, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ComponentColor>(RalvoVio.Components.Enums.ComponentColor.Secondary));
-                        // The collapse controls are hidden below md, where the panel is opened and
-                        // closed as an overlay and collapsing has no use.
-                        __builder2.AddComponentParameter(21, "CustomClass", "hidden md:inline-flex");
-                        __builder2.AddComponentParameter(22, "aria-label", "Expand sidebar");
-                        __builder2.AddComponentParameter(23, "onclick", expandCallback);
-                        __builder2.AddAttribute(24, "ChildContent", (RenderFragment)((__builder3) =>
-                        {
-                            __builder3.OpenComponent<global::RalvoVio.Components.Icon>(25);
-                            __builder3.AddComponentParameter(26, "Name", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.IconName>(RalvoVio.Components.Enums.IconName.ArrowLineRight));
-                            __builder3.AddComponentParameter(27, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ComponentSize>(RalvoVio.Components.Enums.ComponentSize.Sm));
-                            __builder3.CloseComponent();
-                        }));
-                        __builder2.CloseComponent();
-                    }
-                    else
-                    {
-                        __builder2.OpenElement(28, "div");
-                        __builder2.AddAttribute(29, "class", "flex items-center gap-2 w-full justify-between");
-
-                        if (Header is not null)
-                        {
-                            __builder2.OpenElement(30, "div");
-                            // min-w-0 with overflow hidden lets long header content truncate
-                            // instead of pushing the collapse button out of the header.
-                            __builder2.AddAttribute(31, "class", "flex-1 min-w-0 overflow-hidden whitespace-nowrap");
-                            __builder2.AddContent(32, Header);
-                            __builder2.CloseElement();
-                        }
-
-                        if (EffectiveShowCollapseToggle)
-                        {
-                            global::System.Object collapseCallback = global::Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.MouseEventArgs>(this, ToggleCollapse);
-                            __builder2.OpenComponent<global::RalvoVio.Components.Button>(33);
-                            __builder2.AddComponentParameter(34, "Type", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ButtonType>(RalvoVio.Components.Enums.ButtonType.Button));
-                            __builder2.AddComponentParameter(35, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ComponentSize>(RalvoVio.Components.Enums.ComponentSize.Md));
-                            __builder2.AddComponentParameter(36, "Variant", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ButtonVariant>(RalvoVio.Components.Enums.ButtonVariant.Ghost));
-                            __builder2.AddComponentParameter(37, "Color", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ComponentColor>(RalvoVio.Components.Enums.ComponentColor.Secondary));
-                            __builder2.AddComponentParameter(38, "CustomClass", "hidden md:inline-flex");
-                            __builder2.AddComponentParameter(39, "aria-label", "Collapse sidebar");
-                            __builder2.AddComponentParameter(40, "onclick", collapseCallback);
-                            __builder2.AddAttribute(41, "ChildContent", (RenderFragment)((__builder3) =>
-                            {
-                                __builder3.OpenComponent<global::RalvoVio.Components.Icon>(42);
-                                __builder3.AddComponentParameter(43, "Name", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.IconName>(RalvoVio.Components.Enums.IconName.ArrowLineLeft));
-                                __builder3.AddComponentParameter(44, "Size", global::Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.TypeCheck<global::RalvoVio.Components.Enums.ComponentSize>(RalvoVio.Components.Enums.ComponentSize.Sm));
-                                __builder3.CloseComponent();
-                            }));
-                            __builder2.CloseComponent();
-                        }
-
-                        __builder2.CloseElement();
-                    }
-
-                    __builder2.CloseElement();
-                }
-
-                // Scrollable body
-                global::System.Object bodyClass = BodySectionClasses + " flex-1 overflow-y-auto overflow-x-hidden bw-scrollbar-thin";
-                __builder2.OpenElement(45, "div");
-                __builder2.AddAttribute(46, "class", bodyClass);
-                __builder2.AddContent(47, ChildContent);
-                __builder2.CloseElement();
-
-                // Footer section
-                if (Footer is not null)
-                {
-                    // whitespace-nowrap keeps footer content on one line while the width animates,
-                    // so it does not wrap and jump during collapse.
-                    global::System.Object footerClass = FooterSectionClasses + " shrink-0 overflow-hidden whitespace-nowrap";
-                    __builder2.OpenElement(48, "div");
-                    __builder2.AddAttribute(49, "class", footerClass);
-                    __builder2.AddContent(50, Footer);
-                    __builder2.CloseElement();
-                }
-
-                __builder2.CloseElement();
+                content.OpenElement(4, "div");
+                content.AddAttribute(5, "class", "fixed inset-0 z-40 bg-black/50 md:hidden");
+                content.AddAttribute(6, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, CloseOnMobile));
+                content.AddAttribute(7, "aria-hidden", "true");
+                content.CloseElement();
             }
-            ));
-            __builder.CloseComponent();
-        }
+            content.OpenElement(8, "nav");
+            content.AddAttribute(9, "class", PanelClasses);
+            content.AddAttribute(10, "style", PanelStyle);
+            content.AddAttribute(11, "aria-label", "Sidebar navigation");
+            // Stopping click propagation keeps clicks inside the panel from reaching
+            // surrounding click handlers.
+            content.AddEventStopPropagationAttribute(12, "onclick", true);
+            content.AddMultipleAttributes(13, AdditionalAttributes);
+
+            // Header section. Collapsed, it holds only the expand toggle, so without the toggle
+            // there is none.
+            if (EffectiveShowCollapseToggle || Header is not null && !IsCollapsed)
+            {
+                content.OpenElement(14, "div");
+                content.AddAttribute(15, "class", HeaderSectionClasses + " shrink-0");
+
+                // When collapsed, the header holds only the expand button and the custom
+                // Header content is dropped, because there is no room for it in the strip.
+                if (IsCollapsed)
+                {
+                    // Collapsed: icon-only expand button
+                    content.OpenComponent<Button>(16);
+                    content.AddComponentParameter(17, "Type", ButtonType.Button);
+                    content.AddComponentParameter(18, "Size", ComponentSize.Md);
+                    content.AddComponentParameter(19, "Variant", ButtonVariant.Ghost);
+                    content.AddComponentParameter(20, "Color", ComponentColor.Secondary);
+                    // The collapse controls are hidden below md, where the panel is opened and
+                    // closed as an overlay and collapsing has no use.
+                    content.AddComponentParameter(21, "CustomClass", "hidden md:inline-flex");
+                    content.AddComponentParameter(22, "aria-label", "Expand sidebar");
+                    content.AddComponentParameter(23, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleCollapse));
+                    content.AddAttribute(24, "ChildContent", (RenderFragment)(buttonContent =>
+                    {
+                        buttonContent.OpenComponent<Icon>(25);
+                        buttonContent.AddComponentParameter(26, "Name", IconName.ArrowLineRight);
+                        buttonContent.AddComponentParameter(27, "Size", ComponentSize.Sm);
+                        buttonContent.CloseComponent();
+                    }));
+                    content.CloseComponent();
+                }
+                else
+                {
+                    content.OpenElement(28, "div");
+                    content.AddAttribute(29, "class", "flex items-center gap-2 w-full justify-between");
+
+                    if (Header is not null)
+                    {
+                        content.OpenElement(30, "div");
+                        // min-w-0 with overflow hidden lets long header content truncate
+                        // instead of pushing the collapse button out of the header.
+                        content.AddAttribute(31, "class", "flex-1 min-w-0 overflow-hidden whitespace-nowrap");
+                        content.AddContent(32, Header);
+                        content.CloseElement();
+                    }
+
+                    if (EffectiveShowCollapseToggle)
+                    {
+                        content.OpenComponent<Button>(33);
+                        content.AddComponentParameter(34, "Type", ButtonType.Button);
+                        content.AddComponentParameter(35, "Size", ComponentSize.Md);
+                        content.AddComponentParameter(36, "Variant", ButtonVariant.Ghost);
+                        content.AddComponentParameter(37, "Color", ComponentColor.Secondary);
+                        content.AddComponentParameter(38, "CustomClass", "hidden md:inline-flex");
+                        content.AddComponentParameter(39, "aria-label", "Collapse sidebar");
+                        content.AddComponentParameter(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, ToggleCollapse));
+                        content.AddAttribute(41, "ChildContent", (RenderFragment)(buttonContent =>
+                        {
+                            buttonContent.OpenComponent<Icon>(42);
+                            buttonContent.AddComponentParameter(43, "Name", IconName.ArrowLineLeft);
+                            buttonContent.AddComponentParameter(44, "Size", ComponentSize.Sm);
+                            buttonContent.CloseComponent();
+                        }));
+                        content.CloseComponent();
+                    }
+
+                    content.CloseElement();
+                }
+
+                content.CloseElement();
+            }
+
+            // Scrollable body
+            content.OpenElement(45, "div");
+            content.AddAttribute(46, "class", BodySectionClasses + " flex-1 overflow-y-auto overflow-x-hidden bw-scrollbar-thin");
+            content.AddContent(47, ChildContent);
+            content.CloseElement();
+
+            // Footer section
+            if (Footer is not null)
+            {
+                // whitespace-nowrap keeps footer content on one line while the width animates,
+                // so it does not wrap and jump during collapse.
+                content.OpenElement(48, "div");
+                content.AddAttribute(49, "class", FooterSectionClasses + " shrink-0 overflow-hidden whitespace-nowrap");
+                content.AddContent(50, Footer);
+                content.CloseElement();
+            }
+
+            content.CloseElement();
+        }));
+        builder.CloseComponent();
     }
 }
