@@ -1,5 +1,6 @@
 using RalvoVio.Components.Enums;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace RalvoVio.Components;
 
@@ -262,23 +263,23 @@ public class Flex : Microsoft.AspNetCore.Components.ComponentBase
 		? string.Empty
 		: $"--bw-flex-gap: {ResolveSpacing(Gap)};";
 
-	protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
-		__builder.OpenElement(0, "div");
-		__builder.AddAttribute(1, "class", CssClasses);
-		__builder.AddAttribute(2, "style", ComputedStyle);
+		builder.OpenElement(0, "div");
+		builder.AddAttribute(1, "class", CssClasses);
+		builder.AddAttribute(2, "style", ComputedStyle);
 		// These attributes are added after class and style, so a caller's own class or style
 		// attribute takes their place.
-		__builder.AddMultipleAttributes(3, AdditionalAttributes);
+		builder.AddMultipleAttributes(3, AdditionalAttributes);
 		// Descendants read this through the cascade name "BwIsFlexRow"; renaming it here breaks
 		// every consumer.
-		__builder.OpenComponent(4, typeof(CascadingValue<bool>));
-		__builder.AddComponentParameter(5, "Value", _isFlexRow);
-		__builder.AddComponentParameter(6, "Name", "BwIsFlexRow");
-		__builder.AddComponentParameter(7, "ChildContent", (RenderFragment)(__builder2 => {
-			__builder2.AddContent(8, ChildContent);
+		builder.OpenComponent(4, typeof(CascadingValue<bool>));
+		builder.AddComponentParameter(5, "Value", _isFlexRow);
+		builder.AddComponentParameter(6, "Name", "BwIsFlexRow");
+		builder.AddComponentParameter(7, "ChildContent", (RenderFragment)(content => {
+			content.AddContent(8, ChildContent);
 		}));
-		__builder.CloseComponent();
-		__builder.CloseElement();
+		builder.CloseComponent();
+		builder.CloseElement();
 	}
 }

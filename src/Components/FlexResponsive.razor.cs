@@ -185,19 +185,19 @@ public class FlexResponsive : ComponentBase {
 	/// Same structure, sequence numbers and cascade name as Flex, so children behave the same
 	/// inside either container.
 	/// </summary>
-	protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+	protected override void BuildRenderTree(RenderTreeBuilder builder)
 	{
-		__builder.OpenElement(0, "div");
-		__builder.AddAttribute(1, "class", CssClasses);
-		__builder.AddAttribute(2, "style", ComputedStyle);
-		__builder.AddMultipleAttributes(3, AdditionalAttributes);
-		__builder.OpenComponent(4, typeof(CascadingValue<bool>));
-		__builder.AddComponentParameter(5, "Value", _isFlexRow);
-		__builder.AddComponentParameter(6, "Name", "BwIsFlexRow");
-		__builder.AddComponentParameter(7, "ChildContent", (RenderFragment)(__builder2 => {
-			__builder2.AddContent(8, ChildContent);
+		builder.OpenElement(0, "div");
+		builder.AddAttribute(1, "class", CssClasses);
+		builder.AddAttribute(2, "style", ComputedStyle);
+		builder.AddMultipleAttributes(3, AdditionalAttributes);
+		builder.OpenComponent(4, typeof(CascadingValue<bool>));
+		builder.AddComponentParameter(5, "Value", _isFlexRow);
+		builder.AddComponentParameter(6, "Name", "BwIsFlexRow");
+		builder.AddComponentParameter(7, "ChildContent", (RenderFragment)(content => {
+			content.AddContent(8, ChildContent);
 		}));
-		__builder.CloseComponent();
-		__builder.CloseElement();
+		builder.CloseComponent();
+		builder.CloseElement();
 	}
 }

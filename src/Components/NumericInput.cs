@@ -381,133 +381,133 @@ namespace RalvoVio.Components
         // ----------------------------------------------------------------
         // Render tree
         // ----------------------------------------------------------------
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
             // Outer wrapper (full width)
-            __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "class", ContainerClasses);
-            __builder.AddAttribute(2, "style", ComputedStyle);
-            __builder.AddMultipleAttributes(3, AdditionalAttributes);
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", ContainerClasses);
+            builder.AddAttribute(2, "style", ComputedStyle);
+            builder.AddMultipleAttributes(3, AdditionalAttributes);
 
             // Label
             if (!string.IsNullOrWhiteSpace(Label))
             {
-                __builder.OpenElement(4, "label");
-                __builder.AddAttribute(5, "for", ComponentId);
-                __builder.AddAttribute(6, "class", LabelClasses);
-                __builder.AddContent(7, Label);
+                builder.OpenElement(4, "label");
+                builder.AddAttribute(5, "for", ComponentId);
+                builder.AddAttribute(6, "class", LabelClasses);
+                builder.AddContent(7, Label);
                 if (Required)
-                    __builder.AddMarkupContent(8, "<span class=\"text-bw-danger-600 ml-0.5\">*</span>");
-                __builder.CloseElement();
+                    builder.AddMarkupContent(8, "<span class=\"text-bw-danger-600 ml-0.5\">*</span>");
+                builder.CloseElement();
             }
 
             // ── Input container (wraps input + stepper) ──
-            __builder.OpenElement(9, "div");
-            __builder.AddAttribute(10, "class", InputContainerClasses);
+            builder.OpenElement(9, "div");
+            builder.AddAttribute(10, "class", InputContainerClasses);
 
             // Prefix icon (absolute inside container)
             if (PrefixIcon.HasValue)
             {
-                __builder.OpenElement(11, "div");
-                __builder.AddAttribute(12, "class", PrefixIconClasses);
-                __builder.OpenComponent<Icon>(13);
-                __builder.AddComponentParameter(14, "Name", PrefixIcon.Value);
-                __builder.AddComponentParameter(15, "Size", ComponentSize.Sm);
-                __builder.CloseComponent();
-                __builder.CloseElement();
+                builder.OpenElement(11, "div");
+                builder.AddAttribute(12, "class", PrefixIconClasses);
+                builder.OpenComponent<Icon>(13);
+                builder.AddComponentParameter(14, "Name", PrefixIcon.Value);
+                builder.AddComponentParameter(15, "Size", ComponentSize.Sm);
+                builder.CloseComponent();
+                builder.CloseElement();
             }
 
             // Input element
-            __builder.OpenElement(16, "input");
-            __builder.AddAttribute(17, "id", ComponentId);
+            builder.OpenElement(16, "input");
+            builder.AddAttribute(17, "id", ComponentId);
             // type=text rather than number keeps culture-specific separators intact and leaves
             // parsing to the server. inputmode still brings up a numeric keypad on mobile.
-            __builder.AddAttribute(18, "type", "text");
-            __builder.AddAttribute(19, "inputmode", "decimal");
-            __builder.AddAttribute(20, "class", InputClasses);
-            __builder.AddAttribute(21, "placeholder", Placeholder);
-            __builder.AddAttribute(22, "value", _inputText);
-            __builder.AddAttribute(23, "readonly", Readonly || ParentReadOnly);
-            __builder.AddAttribute(24, "disabled", Disabled);
-            __builder.AddAttribute(25, "aria-invalid", HasErrors ? "true" : null);
+            builder.AddAttribute(18, "type", "text");
+            builder.AddAttribute(19, "inputmode", "decimal");
+            builder.AddAttribute(20, "class", InputClasses);
+            builder.AddAttribute(21, "placeholder", Placeholder);
+            builder.AddAttribute(22, "value", _inputText);
+            builder.AddAttribute(23, "readonly", Readonly || ParentReadOnly);
+            builder.AddAttribute(24, "disabled", Disabled);
+            builder.AddAttribute(25, "aria-invalid", HasErrors ? "true" : null);
             // This id must match the one given to the description div below, or screen readers
             // lose the helper text.
-            __builder.AddAttribute(26, "aria-describedby", _hasDescriptions ? $"{ComponentId}-description" : null);
-            __builder.AddAttribute(27, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
-            __builder.SetUpdatesAttributeName("value");
-            __builder.AddAttribute(28, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, HandleBlur));
-            __builder.AddAttribute(29, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
+            builder.AddAttribute(26, "aria-describedby", _hasDescriptions ? $"{ComponentId}-description" : null);
+            builder.AddAttribute(27, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
+            builder.SetUpdatesAttributeName("value");
+            builder.AddAttribute(28, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, HandleBlur));
+            builder.AddAttribute(29, "onkeydown", EventCallback.Factory.Create<KeyboardEventArgs>(this, HandleKeyDown));
             // The default is not prevented, so arrow keys still move the caret in the browser
             // while the value steps.
-            __builder.AddEventPreventDefaultAttribute(30, "onkeydown", false);
-            __builder.AddElementReferenceCapture(31, __value => _inputElement = __value);
-            __builder.CloseElement();
+            builder.AddEventPreventDefaultAttribute(30, "onkeydown", false);
+            builder.AddElementReferenceCapture(31, element => _inputElement = element);
+            builder.CloseElement();
 
             // ── Stepper buttons (inside container, absolutely positioned inside the input) ──
             if (ShowButtons && !Disabled && !Readonly && !ParentReadOnly)
             {
-                __builder.OpenElement(32, "div");
-                __builder.AddAttribute(33, "class", StepperContainerClasses);
+                builder.OpenElement(32, "div");
+                builder.AddAttribute(33, "class", StepperContainerClasses);
 
                 // Up button
-                __builder.OpenElement(34, "button");
-                __builder.AddAttribute(35, "type", "button");
-                __builder.AddAttribute(36, "class", CanIncrement ? StepperButtonClasses : StepperDisabledClasses);
-                __builder.AddAttribute(37, "aria-label", "Increment");
+                builder.OpenElement(34, "button");
+                builder.AddAttribute(35, "type", "button");
+                builder.AddAttribute(36, "class", CanIncrement ? StepperButtonClasses : StepperDisabledClasses);
+                builder.AddAttribute(37, "aria-label", "Increment");
                 // The buttons are kept out of the tab order; the keyboard uses the arrow keys on
                 // the input instead.
-                __builder.AddAttribute(38, "tabindex", "-1");
-                __builder.AddAttribute(39, "disabled", !CanIncrement);
-                __builder.AddAttribute(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Increment));
+                builder.AddAttribute(38, "tabindex", "-1");
+                builder.AddAttribute(39, "disabled", !CanIncrement);
+                builder.AddAttribute(40, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Increment));
                 // Stops the click from bubbling to any enclosing clickable element.
-                __builder.AddEventStopPropagationAttribute(41, "onclick", true);
-                __builder.OpenComponent<Icon>(42);
-                __builder.AddComponentParameter(43, "Name", IconName.CaretUp);
-                __builder.AddComponentParameter(44, "Size", ComponentSize.Sm);
-                __builder.CloseComponent();
-                __builder.CloseElement();
+                builder.AddEventStopPropagationAttribute(41, "onclick", true);
+                builder.OpenComponent<Icon>(42);
+                builder.AddComponentParameter(43, "Name", IconName.CaretUp);
+                builder.AddComponentParameter(44, "Size", ComponentSize.Sm);
+                builder.CloseComponent();
+                builder.CloseElement();
 
                 // Divider
-                __builder.AddMarkupContent(45, "\n                <div class=\"border-t border-bw-neutral-200 dark:border-bw-neutral-700\"></div>\n                ");
+                builder.AddMarkupContent(45, "\n                <div class=\"border-t border-bw-neutral-200 dark:border-bw-neutral-700\"></div>\n                ");
 
                 // Down button
-                __builder.OpenElement(46, "button");
-                __builder.AddAttribute(47, "type", "button");
-                __builder.AddAttribute(48, "class", CanDecrement ? StepperButtonClasses : StepperDisabledClasses);
-                __builder.AddAttribute(49, "aria-label", "Decrement");
-                __builder.AddAttribute(50, "tabindex", "-1");
-                __builder.AddAttribute(51, "disabled", !CanDecrement);
-                __builder.AddAttribute(52, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Decrement));
-                __builder.AddEventStopPropagationAttribute(53, "onclick", true);
-                __builder.OpenComponent<Icon>(54);
-                __builder.AddComponentParameter(55, "Name", IconName.CaretDown);
-                __builder.AddComponentParameter(56, "Size", ComponentSize.Sm);
-                __builder.CloseComponent();
-                __builder.CloseElement();
+                builder.OpenElement(46, "button");
+                builder.AddAttribute(47, "type", "button");
+                builder.AddAttribute(48, "class", CanDecrement ? StepperButtonClasses : StepperDisabledClasses);
+                builder.AddAttribute(49, "aria-label", "Decrement");
+                builder.AddAttribute(50, "tabindex", "-1");
+                builder.AddAttribute(51, "disabled", !CanDecrement);
+                builder.AddAttribute(52, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, Decrement));
+                builder.AddEventStopPropagationAttribute(53, "onclick", true);
+                builder.OpenComponent<Icon>(54);
+                builder.AddComponentParameter(55, "Name", IconName.CaretDown);
+                builder.AddComponentParameter(56, "Size", ComponentSize.Sm);
+                builder.CloseComponent();
+                builder.CloseElement();
 
-                __builder.CloseElement(); // stepper container
+                builder.CloseElement(); // stepper container
             }
 
-            __builder.CloseElement(); // input container
+            builder.CloseElement(); // input container
 
             // Description area with helper text (below input container)
             if (_hasDescriptions)
             {
-                __builder.OpenElement(57, "div");
-                __builder.AddAttribute(58, "id", $"{ComponentId}-description");
-                __builder.AddAttribute(59, "class", DescriptionsClasses);
+                builder.OpenElement(57, "div");
+                builder.AddAttribute(58, "id", $"{ComponentId}-description");
+                builder.AddAttribute(59, "class", DescriptionsClasses);
 
                 if (!string.IsNullOrWhiteSpace(HelperText))
                 {
-                    __builder.OpenElement(60, "p");
-                    __builder.AddAttribute(61, "class", "text-sm text-bw-neutral-600 dark:text-bw-neutral-400");
-                    __builder.AddContent(62, HelperText);
-                    __builder.CloseElement();
+                    builder.OpenElement(60, "p");
+                    builder.AddAttribute(61, "class", "text-sm text-bw-neutral-600 dark:text-bw-neutral-400");
+                    builder.AddContent(62, HelperText);
+                    builder.CloseElement();
                 }
-                __builder.CloseElement();
+                builder.CloseElement();
             }
 
-            __builder.CloseElement(); // outer wrapper
+            builder.CloseElement(); // outer wrapper
         }
     }
 }

@@ -231,7 +231,7 @@ namespace RalvoVio.Components
         /// Renders nothing itself; IsActive, Index and ShowErrors are read through the parent
         /// TabControl.
         /// </summary>
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
         }
     }

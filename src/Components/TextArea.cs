@@ -213,83 +213,83 @@ namespace RalvoVio.Components
 
         #endregion
 
-        protected override void BuildRenderTree(RenderTreeBuilder __builder)
+        protected override void BuildRenderTree(RenderTreeBuilder builder)
         {
-            __builder.OpenElement(0, "div");
-            __builder.AddAttribute(1, "class", ContainerClasses);
-            __builder.AddAttribute(2, "style", ComputedStyle);
-            __builder.AddMultipleAttributes(3, AdditionalAttributes);
+            builder.OpenElement(0, "div");
+            builder.AddAttribute(1, "class", ContainerClasses);
+            builder.AddAttribute(2, "style", ComputedStyle);
+            builder.AddMultipleAttributes(3, AdditionalAttributes);
 
             // Label
             if (!string.IsNullOrWhiteSpace(Label))
             {
-                __builder.OpenElement(4, "label");
-                __builder.AddAttribute(5, "for", ComponentId);
-                __builder.AddAttribute(6, "class", LabelClasses);
-                __builder.AddContent(7, Label);
+                builder.OpenElement(4, "label");
+                builder.AddAttribute(5, "for", ComponentId);
+                builder.AddAttribute(6, "class", LabelClasses);
+                builder.AddContent(7, Label);
 
                 if (Required)
                 {
-                    __builder.AddMarkupContent(8, "<span class=\"text-bw-danger-600 ml-0.5\">*</span>");
+                    builder.AddMarkupContent(8, "<span class=\"text-bw-danger-600 ml-0.5\">*</span>");
                 }
 
-                __builder.CloseElement();
+                builder.CloseElement();
             }
 
             // TextArea control
-            __builder.OpenElement(9, "textarea");
-            __builder.AddAttribute(10, "id", ComponentId);
-            __builder.AddAttribute(11, "class", TextAreaClasses);
-            __builder.AddAttribute(12, "placeholder", Placeholder);
-            __builder.AddAttribute(13, "rows", Rows);
+            builder.OpenElement(9, "textarea");
+            builder.AddAttribute(10, "id", ComponentId);
+            builder.AddAttribute(11, "class", TextAreaClasses);
+            builder.AddAttribute(12, "placeholder", Placeholder);
+            builder.AddAttribute(13, "rows", Rows);
             // With MaxLength 0 or less the attribute gets null and is not rendered, so the browser
             // enforces no limit.
-            __builder.AddAttribute(14, "maxlength", MaxLength > 0 ? MaxLength : null);
-            __builder.AddAttribute(15, "readonly", Readonly || ParentReadOnly);
-            __builder.AddAttribute(16, "disabled", Disabled);
+            builder.AddAttribute(14, "maxlength", MaxLength > 0 ? MaxLength : null);
+            builder.AddAttribute(15, "readonly", Readonly || ParentReadOnly);
+            builder.AddAttribute(16, "disabled", Disabled);
             // aria-invalid is left off entirely, rather than set to "false", when there are no
             // errors.
-            __builder.AddAttribute(17, "aria-invalid", HasErrors ? "true" : null);
-            __builder.AddAttribute(18, "aria-describedby", _hasDescriptions ? ComponentId + "-description" : null);
-            __builder.AddAttribute(19, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
-            __builder.SetUpdatesAttributeName("value");
-            __builder.AddAttribute(20, "value", _internalValue);
+            builder.AddAttribute(17, "aria-invalid", HasErrors ? "true" : null);
+            builder.AddAttribute(18, "aria-describedby", _hasDescriptions ? ComponentId + "-description" : null);
+            builder.AddAttribute(19, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
+            builder.SetUpdatesAttributeName("value");
+            builder.AddAttribute(20, "value", _internalValue);
             // The element reference is captured here; FocusAsync needs the component to have
             // rendered at least once.
-            __builder.AddElementReferenceCapture(21, __value => _textAreaElement = __value);
-            __builder.CloseElement();
+            builder.AddElementReferenceCapture(21, element => _textAreaElement = element);
+            builder.CloseElement();
 
             // Description
             if (_hasDescriptions)
             {
-                __builder.OpenElement(22, "div");
-                __builder.AddAttribute(23, "id", ComponentId + "-description");
-                __builder.AddAttribute(24, "class", DescriptionsClasses);
+                builder.OpenElement(22, "div");
+                builder.AddAttribute(23, "id", ComponentId + "-description");
+                builder.AddAttribute(24, "class", DescriptionsClasses);
 
                 if (!string.IsNullOrWhiteSpace(HelperText))
                 {
-                    __builder.OpenElement(25, "p");
-                    __builder.AddAttribute(26, "class", "text-sm text-bw-neutral-600 dark:text-bw-neutral-400");
-                    __builder.AddContent(27, HelperText);
-                    __builder.CloseElement();
+                    builder.OpenElement(25, "p");
+                    builder.AddAttribute(26, "class", "text-sm text-bw-neutral-600 dark:text-bw-neutral-400");
+                    builder.AddContent(27, HelperText);
+                    builder.CloseElement();
                 }
 
                 if (MaxLength > 0 && ShowCharacterCounter)
                 {
-                    __builder.OpenElement(28, "p");
-                    __builder.AddAttribute(29, "class", "text-sm text-bw-neutral-500 dark:text-bw-neutral-400 text-right");
+                    builder.OpenElement(28, "p");
+                    builder.AddAttribute(29, "class", "text-sm text-bw-neutral-500 dark:text-bw-neutral-400 text-right");
                     // Shows the current length against the limit, for example "12 / 200" when 12
                     // characters are typed and MaxLength is 200.
-                    __builder.AddContent(30, _internalValue.Length);
-                    __builder.AddContent(31, " / ");
-                    __builder.AddContent(32, MaxLength);
-                    __builder.CloseElement();
+                    builder.AddContent(30, _internalValue.Length);
+                    builder.AddContent(31, " / ");
+                    builder.AddContent(32, MaxLength);
+                    builder.CloseElement();
                 }
 
-                __builder.CloseElement();
+                builder.CloseElement();
             }
 
-            __builder.CloseElement();
+            builder.CloseElement();
         }
     }
 }

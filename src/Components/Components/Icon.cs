@@ -2,6 +2,7 @@ using RalvoVio.Components.Utils;
 using RalvoVio.Enums;
 using IconName = RalvoVio.Components.Enums.IconName;
 using Microsoft.AspNetCore.Components;
+using Microsoft.AspNetCore.Components.Rendering;
 
 namespace RalvoVio.Components.Components;
 
@@ -248,44 +249,44 @@ public class Icon : Microsoft.AspNetCore.Components.ComponentBase
     /// Custom render tree that injects the pre-fetched Phosphor SVG content directly.
     /// Uses the 256x256 viewBox of the Phosphor icon set.
     /// </summary>
-    protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder __builder)
+    protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // An empty string is treated like a missing icon, so either the fallback or nothing is
         // rendered.
         if (!string.IsNullOrEmpty(_svgContent))
         {
-            __builder.OpenElement(0, "svg");
-            __builder.AddAttribute(1, "xmlns", "http://www.w3.org/2000/svg");
+            builder.OpenElement(0, "svg");
+            builder.AddAttribute(1, "xmlns", "http://www.w3.org/2000/svg");
             // Width and height scale the fixed 256-unit drawing. SizeRaw is passed through
             // unparsed, so "20" gives a 20-pixel square.
-            __builder.AddAttribute(2, "viewBox", "0 0 256 256");
-            __builder.AddAttribute(3, "width", SizeValue);
-            __builder.AddAttribute(4, "height", SizeValue);
-            __builder.AddAttribute(5, "class", CombinedClass);
-            __builder.AddAttribute(6, "style", CombinedStyle);
-            __builder.AddAttribute(7, "role", "img");
+            builder.AddAttribute(2, "viewBox", "0 0 256 256");
+            builder.AddAttribute(3, "width", SizeValue);
+            builder.AddAttribute(4, "height", SizeValue);
+            builder.AddAttribute(5, "class", CombinedClass);
+            builder.AddAttribute(6, "style", CombinedStyle);
+            builder.AddAttribute(7, "role", "img");
             // The icon is hidden from assistive technology unless it has a non-blank label. A
             // whitespace-only AriaLabel still gets written but stays hidden.
-            __builder.AddAttribute(8, "aria-hidden", HasAccessibleLabel ? null : "true");
-            __builder.AddAttribute(9, "aria-label", AriaLabel);
-            __builder.AddMultipleAttributes(10, AdditionalAttributes);
+            builder.AddAttribute(8, "aria-hidden", HasAccessibleLabel ? null : "true");
+            builder.AddAttribute(9, "aria-label", AriaLabel);
+            builder.AddMultipleAttributes(10, AdditionalAttributes);
             // The processed SVG is injected as raw markup. CustomColor and StrokeWidth were
             // HTML-encoded into it, so their text stays inside its attributes.
-            __builder.AddContent(11, (MarkupString)_svgContent);
-            __builder.CloseElement();
+            builder.AddContent(11, (MarkupString)_svgContent);
+            builder.CloseElement();
         }
         else if (ShowFallback)
         {
             // The sequence numbers go on from the svg branch, so each branch keeps distinct frame
             // numbers.
-            __builder.OpenElement(12, "span");
+            builder.OpenElement(12, "span");
             // A null Class leaves a trailing space, which does no harm in a class list.
-            __builder.AddAttribute(13, "class", $"phosphor-icon-missing {Class}");
-            __builder.AddAttribute(14, "title", $"Icon not found: {Name} ({Variant})");
-            __builder.AddMarkupContent(15, @"
+            builder.AddAttribute(13, "class", $"phosphor-icon-missing {Class}");
+            builder.AddAttribute(14, "title", $"Icon not found: {Name} ({Variant})");
+            builder.AddMarkupContent(15, @"
         &#x25A1;
     ");
-            __builder.CloseElement();
+            builder.CloseElement();
         }
     }
 }
