@@ -1,4 +1,3 @@
-using RalvoVio.Interface;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 

@@ -1,8 +1,6 @@
 using RalvoVio.Components.Enums;
 using Microsoft.AspNetCore.Components;
-using Microsoft.AspNetCore.Components.Forms;
 using Microsoft.AspNetCore.Components.Rendering;
-using Microsoft.AspNetCore.Components.Web;
 using System.Globalization;
 
 namespace RalvoVio.Components

@@ -1,4 +1,3 @@
-using RalvoVio.Interface;
 using FluentValidation;
 using FluentValidation.Internal;
 using FluentValidation.Results;
