@@ -7,7 +7,7 @@ namespace RalvoVio.Components;
 
 public partial class DatePicker_2 : InputComponentBase<DateTime?>
 {
-    //  Parameters 
+    // ── Parameters ──
 
     [Parameter]
     public CultureInfo Culture { get; set; } = CultureInfo.CurrentCulture;
@@ -45,12 +45,12 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
     [Parameter]
     public bool Readonly { get; set; }
 
-    //  Base overrides 
+    // ── Base overrides ──
 
     protected override string CssPrefix => "dp";
     protected override string IdPrefix => "bw-dp";
 
-    //  State 
+    // ── State ──
 
     private string _inputText = string.Empty;
     private bool _isOpen;
@@ -61,7 +61,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
     private int _minute;
     private ElementReference _inputElement;
 
-    //  Lifecycle 
+    // ── Lifecycle ──
 
     /// <inheritdoc />
     protected override void OnComponentInitialized() => SyncFromValue();
@@ -82,9 +82,9 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
     /// When true, the description container is rendered and the input's aria-describedby points to
     /// it.
     /// </summary>
-    private bool _hasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
+    private bool HasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
 
-    //  Value synchronization 
+    // ── Value synchronization ──
 
     private void SyncFromValue()
     {
@@ -104,7 +104,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
         }
     }
 
-    //  Input events 
+    // ── Input events ──
 
     private void HandleInputFocus()
     {
@@ -289,7 +289,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
         _inputText = e.Value?.ToString() ?? string.Empty;
     }
 
-    //  Calendar navigation 
+    // ── Calendar navigation ──
 
     private void NavigatePrev()
     {
@@ -352,7 +352,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
         _view = CalendarView.Months;
     }
 
-    //  Time input 
+    // ── Time input ──
 
     private void HandleHourChange(ChangeEventArgs e)
     {
@@ -366,7 +366,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
             _minute = Math.Clamp(m, 0, 59);
     }
 
-    //  Helpers 
+    // ── Helpers ──
 
     private async Task SetValue(DateTime? newValue)
     {
@@ -427,7 +427,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
         return dt;
     }
 
-    //  Calendar rendering helpers 
+    // ── Calendar rendering helpers ──
 
     private string HeaderLabel => _view switch
     {
@@ -546,7 +546,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
         return $"{baseClasses} text-bw-neutral-700 dark:text-bw-neutral-300 cursor-pointer hover:bg-bw-neutral-50 dark:hover:bg-bw-neutral-800";
     }
 
-    //  CSS classes 
+    // ── CSS classes ──
 
     private string InputContainerClasses => "relative flex items-center";
 
@@ -682,7 +682,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
     private string TodayButtonClasses =>
         "text-sm text-bw-primary-600 hover:text-bw-primary-700 font-medium cursor-pointer";
 
-    //  Inner types 
+    // ── Inner types ──
 
     private enum CalendarView { Days, Months, Years }
 

@@ -127,7 +127,7 @@ public partial class DatePicker<TValue> : InputComponentBase<TValue>, IAsyncDisp
     private string EffectivePlaceholder => Placeholder ?? DisplayFormat;
 
     /// <summary>Whether description area should render (error or helper text).</summary>
-    private bool _hasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
+    private bool HasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
 
     /// <summary>
     /// In a flex row the helper text is placed absolutely so it does not push the row taller.
@@ -346,10 +346,10 @@ public partial class DatePicker<TValue> : InputComponentBase<TValue>, IAsyncDisp
         // notification when nothing changed.
         if (string.IsNullOrWhiteSpace(_inputText))
         {
-            var dt0 = GetDateTime(Value);
-            if (dt0.HasValue)
+            var dt = GetDateTime(Value);
+            if (dt.HasValue)
             {
-                await SetValueGeneric((DateTime?)null);
+                await SetValueGeneric(null);
             }
             return;
         }

@@ -207,7 +207,7 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
     private bool HasAnyValue =>
         GetDateTime(StartDate) is not null || GetDateTime(EndDate) is not null;
 
-    private bool _hasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
+    private bool HasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
 
     /// <summary>
     /// A message reported for both start and end is shown once.

@@ -1,6 +1,6 @@
 namespace RalvoVio.Components;
 
-    /// <summary>
+/// <summary>
 /// Represents the result of a dialog operation from the user's perspective.
 /// </summary>
 /// <remarks>

@@ -17,7 +17,7 @@ public class DialogItem
     public bool ShowIcon { get; init; } = true;
     public bool CloseOnBackdropClick { get; init; } = true;
 
-    // Stato personalizzque
+    // Button colours
     public ComponentColor ColorButtonConfirm { get; init; }
     public ComponentColor ColorButtonCancel { get; init; }
     /// <summary>

@@ -300,10 +300,10 @@ public partial class Dropdown<TValue, TItem> : InputComponentBase<TValue>, IAsyn
                 await ToggleOpen();
                 break;
             case "Enter" when _isOpen:
-                var listE = FilteredItems.ToList();
+                var list = FilteredItems.ToList();
                 // Enter with no valid highlight closes the panel and leaves Value unchanged.
-                if (_highlightedIndex >= 0 && _highlightedIndex < listE.Count)
-                    await SelectItem(listE[_highlightedIndex]);
+                if (_highlightedIndex >= 0 && _highlightedIndex < list.Count)
+                    await SelectItem(list[_highlightedIndex]);
                 else
                     Close();
                 break;

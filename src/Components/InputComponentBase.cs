@@ -135,10 +135,10 @@ public abstract class InputComponentBase<TValue> : ComponentBase, IDisposable
         var objectFactory = Expression.Lambda(objectExpression).Compile();
         // Compiles and runs the owner expression on each call to obtain the model instance; a
         // static member has no owner expression and this fails.
-        var obj = objectFactory.DynamicInvoke();
+        var model = objectFactory.DynamicInvoke();
 
         var fieldName = memberExpression.Member.Name;
-        return new FieldIdentifier(obj!, fieldName);
+        return new FieldIdentifier(model!, fieldName);
     }
 
     protected string ContainerClasses =>

@@ -229,7 +229,7 @@ namespace RalvoVio.Components
         /// Errors alone also create the description container, although only HelperText is rendered
         /// inside it here.
         /// </summary>
-        private bool _hasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
+        private bool HasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText);
 
         /// <summary>
         /// In a row layout the descriptions are absolutely positioned, so helper text does not push
@@ -431,7 +431,7 @@ namespace RalvoVio.Components
             builder.AddAttribute(25, "aria-invalid", HasErrors ? "true" : null);
             // This id must match the one given to the description div below, or screen readers
             // lose the helper text.
-            builder.AddAttribute(26, "aria-describedby", _hasDescriptions ? $"{ComponentId}-description" : null);
+            builder.AddAttribute(26, "aria-describedby", HasDescriptions ? $"{ComponentId}-description" : null);
             builder.AddAttribute(27, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
             builder.SetUpdatesAttributeName("value");
             builder.AddAttribute(28, "onblur", EventCallback.Factory.Create<FocusEventArgs>(this, HandleBlur));
@@ -490,7 +490,7 @@ namespace RalvoVio.Components
             builder.CloseElement(); // input container
 
             // Description area with helper text (below input container)
-            if (_hasDescriptions)
+            if (HasDescriptions)
             {
                 builder.OpenElement(57, "div");
                 builder.AddAttribute(58, "id", $"{ComponentId}-description");

@@ -34,7 +34,7 @@ namespace RalvoVio.Components
 
         /// <summary>Match mode passed to NavLink — defaults to NavLinkMatch.Prefix.
         /// Use NavLinkMatch.All for an exact match.</summary>
-        [Parameter] public Microsoft.AspNetCore.Components.Routing.NavLinkMatch Match { get; set; }
+        [Parameter] public NavLinkMatch Match { get; set; }
 
         /// <summary>Cascaded from Sidebar — true when collapsed to icon-only mode.</summary>
         [CascadingParameter(Name = "SidebarCollapsed")] private bool IsCollapsed { get; set; }

@@ -124,7 +124,7 @@ namespace RalvoVio.Components
         /// emitted; both must use this same condition so the id reference always points at an
         /// existing element.
         /// </summary>
-        private bool _hasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText) ||
+        private bool HasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText) ||
             MaxLength > 0 && ShowCharacterCounter;
 
         /// <summary>
@@ -138,7 +138,7 @@ namespace RalvoVio.Components
         {
             get
             {
-                List<string> currentValue =
+                List<string> classes =
                 [
                     "w-full",
                     "bg-white dark:bg-bw-neutral-900",
@@ -153,7 +153,7 @@ namespace RalvoVio.Components
 
                 // Empty or whitespace fragments are dropped so the class attribute has no doubled
                 // spaces.
-                return string.Join(" ", currentValue.Where(c => !string.IsNullOrWhiteSpace(c)));
+                return string.Join(" ", classes.Where(c => !string.IsNullOrWhiteSpace(c)));
             }
         }
 
@@ -250,7 +250,7 @@ namespace RalvoVio.Components
             // aria-invalid is left off entirely, rather than set to "false", when there are no
             // errors.
             builder.AddAttribute(17, "aria-invalid", HasErrors ? "true" : null);
-            builder.AddAttribute(18, "aria-describedby", _hasDescriptions ? ComponentId + "-description" : null);
+            builder.AddAttribute(18, "aria-describedby", HasDescriptions ? ComponentId + "-description" : null);
             builder.AddAttribute(19, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
             builder.SetUpdatesAttributeName("value");
             builder.AddAttribute(20, "value", _internalValue);
@@ -260,7 +260,7 @@ namespace RalvoVio.Components
             builder.CloseElement();
 
             // Description
-            if (_hasDescriptions)
+            if (HasDescriptions)
             {
                 builder.OpenElement(22, "div");
                 builder.AddAttribute(23, "id", ComponentId + "-description");

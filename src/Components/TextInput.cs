@@ -156,7 +156,7 @@ public partial class TextInput : InputComponentBase<string>
     }
 
     /// <summary>Determines whether the description area below the input is rendered</summary>
-    private bool _hasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText) || (MaxLength > 0 && ShowCharacterCounter);
+    private bool HasDescriptions => HasErrors || !string.IsNullOrWhiteSpace(HelperText) || (MaxLength > 0 && ShowCharacterCounter);
 
     /// <summary>Generates CSS classes for the input container</summary>
     private string InputContainerClasses => "relative flex items-center";
@@ -332,7 +332,7 @@ public partial class TextInput : InputComponentBase<string>
     protected override void BuildRenderTree(RenderTreeBuilder builder)
     {
         // The input's aria-describedby and the description div's id both depend on
-        // _hasDescriptions. The id is only referenced when that element is actually rendered.
+        // HasDescriptions. The id is only referenced when that element is actually rendered.
         var descriptionId = ComponentId + "-description";
         // This combined flag is what gets rendered. Readonly alone does not decide it.
         var isReadOnly = Readonly || ParentReadOnly;
@@ -387,7 +387,7 @@ public partial class TextInput : InputComponentBase<string>
         builder.AddAttribute(24, "disabled", Disabled);
         // A null value omits aria-invalid entirely instead of writing "false".
         builder.AddAttribute(25, "aria-invalid", HasErrors ? "true" : null);
-        builder.AddAttribute(26, "aria-describedby", _hasDescriptions ? descriptionId : null);
+        builder.AddAttribute(26, "aria-describedby", HasDescriptions ? descriptionId : null);
         // oninput fires on every keystroke, unlike onchange. This keeps Value and the counter
         // current while the user types.
         builder.AddAttribute(27, "oninput", EventCallback.Factory.Create<ChangeEventArgs>(this, HandleInput));
@@ -441,7 +441,7 @@ public partial class TextInput : InputComponentBase<string>
 
         // This block is shown when there are errors, helper text, or an active counter. No error
         // messages are rendered inside it.
-        if (_hasDescriptions)
+        if (HasDescriptions)
         {
             builder.OpenElement(46, "div");
             builder.AddAttribute(47, "id", descriptionId);

@@ -23,7 +23,7 @@ public class ToggleButton : InputComponentBase<bool>
     }
 
     [Parameter] public ComponentColor Color { get; set; } = ComponentColor.Primary;
-    [Parameter] public string Text { get; set; } = null;
+    [Parameter] public string? Text { get; set; }
     [Parameter] public bool Readonly { get; set; } = false;
     [Parameter] public bool TextOnRight { get; set; } = false;
 
@@ -46,7 +46,7 @@ public class ToggleButton : InputComponentBase<bool>
     {
         get
         {
-            var c = new List<string>
+            var classes = new List<string>
             {
                 "relative inline-flex items-center shrink-0 rounded-full transition-colors duration-200",
                 TrackSizeClass,
@@ -55,8 +55,8 @@ public class ToggleButton : InputComponentBase<bool>
             };
             // Error ring stacks on top of the colour classes, so a switch with errors still shows
             // its on or off colour.
-            if (HasErrors) c.Add("ring-2 ring-bw-danger-500/30");
-            return string.Join(" ", c.Where(c => !string.IsNullOrWhiteSpace(c)));
+            if (HasErrors) classes.Add("ring-2 ring-bw-danger-500/30");
+            return string.Join(" ", classes.Where(c => !string.IsNullOrWhiteSpace(c)));
         }
     }
 
@@ -93,13 +93,13 @@ public class ToggleButton : InputComponentBase<bool>
     {
         get
         {
-            var c = new List<string>
+            var classes = new List<string>
             {
                 "inline-block rounded-full bg-white dark:bg-bw-neutral-200 shadow-sm transition-transform duration-200 pointer-events-none",
                 ThumbSizeClass,
                 ThumbPositionClass
             };
-            return string.Join(" ", c.Where(c => !string.IsNullOrWhiteSpace(c)));
+            return string.Join(" ", classes.Where(c => !string.IsNullOrWhiteSpace(c)));
         }
     }
 

@@ -7,8 +7,8 @@ public class FileUploadApiResult
 {
     public string Id { get; set; } = default!;
     public string FileName { get; set; } = default!;
-    public long FileSize { get; set; } = default!;
+    public long FileSize { get; set; }
     public string ContentType { get; set; } = default!;
-    public int StatusCode { get; set; } = default!;
+    public int StatusCode { get; set; }
     public string ResponseBody { get; set; } = default!;
 }

@@ -8,7 +8,7 @@ namespace RalvoVio.Components.Models;
 public class FileUploadInfo : IFileUploadInfo
 {
     public string name { get; set; } = default!;
-    public long size { get; set; } = default!;
+    public long size { get; set; }
     public string content_type { get; set; } = default!;
     public string base64_data { get; set; } = default!;
 }

@@ -161,14 +161,14 @@ Console.WriteLine($"[FVA] OnValidationRequested fired. _validator is null: {_val
             return;
         }
 
-        foreach (var failure in result.Errors.GroupBy(f => f.PropertyName))
+        foreach (var group in result.Errors.GroupBy(f => f.PropertyName))
         {
-            var propertyName = failure.Key;
+            var propertyName = group.Key;
             var fieldIdentifier = ResolveFieldIdentifier(propertyName);
 
-            foreach (var error in failure)
+            foreach (var failure in group)
             {
-                _messageStore.Add(fieldIdentifier, error.ErrorMessage);
+                _messageStore.Add(fieldIdentifier, failure.ErrorMessage);
             }
         }
 
