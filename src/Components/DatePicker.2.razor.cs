@@ -197,8 +197,7 @@ public partial class DatePicker_2 : InputComponentBase<DateTime?>
             var now = DateTime.Now;
             _hour = now.Hour;
             _minute = now.Minute;
-            var dt = ClampToRange(now);
-            await SetValue(dt);
+            await SetValue(ClampToRange(now));
         }
         else
         {

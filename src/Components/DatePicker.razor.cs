@@ -273,8 +273,7 @@ public partial class DatePicker<TValue> : InputComponentBase<TValue>, IAsyncDisp
             var now = DateTime.Now;
             _hour = now.Hour;
             _minute = now.Minute;
-            var newDate = ClampToRange(now);
-            await SetValueGeneric(newDate);
+            await SetValueGeneric(ClampToRange(now));
         }
         else
         {

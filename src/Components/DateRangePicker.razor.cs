@@ -212,12 +212,12 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
     /// <summary>
     /// A message reported for both start and end is shown once.
     /// </summary>
-    private IEnumerable<string> _allValidationMessages =>
+    private IEnumerable<string> AllValidationMessages =>
         _startValidationMessages.Concat(_endValidationMessages).Distinct();
 
     // ── Value sync ──
 
-    private bool HasErrors => _allValidationMessages.Any();
+    private bool HasErrors => AllValidationMessages.Any();
 
     private void SyncFromValues()
     {
@@ -410,10 +410,9 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
     /// </summary>
     private async Task SetStartAsync(DateTime? value)
     {
-        var converted = ToTValue(value);
         // Assigning locally before raising the callback lets SyncFromValues and the next render
         // use the new value, even when the parent does not bind back.
-        StartDate = converted;
+        StartDate = ToTValue(value);
         SyncFromValues();
         await StartDateChanged.InvokeAsync(StartDate);
         // Notification comes after the callback, so validation runs against the model the parent
@@ -426,8 +425,7 @@ public partial class DateRangePicker<TValue> : Microsoft.AspNetCore.Components.C
     /// </summary>
     private async Task SetEndAsync(DateTime? value)
     {
-        var converted = ToTValue(value);
-        EndDate = converted;
+        EndDate = ToTValue(value);
         SyncFromValues();
         await EndDateChanged.InvokeAsync(EndDate);
         NotifyFieldChanged(_endFieldIdentifier);
