@@ -95,7 +95,7 @@ public abstract class ComponentBase : Microsoft.AspNetCore.Components.ComponentB
     public string Width { get; set; } = "full";
 
     // ==============================================
-    // Computed Properties - Tier 0 Variable Writes
+    // Computed Properties - Variable Writes
     // ==============================================
 
     /// <summary>
