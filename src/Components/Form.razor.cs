@@ -87,14 +87,9 @@ public class Form<TModel> : Microsoft.AspNetCore.Components.ComponentBase, IDisp
     private async Task HandleSubmit(EditContext editContext)
     {
         // Keeps the stored context in step with the one EditForm passes in, so Validate and Submit
-        // act on the same context. Validation is awaited, so a validator's async rules run too.
+        // act on the same context; Submit then validates it and raises the matching callback.
         if (!ReferenceEquals(_editContext, editContext)) _editContext = editContext;
-
-        await _validationAdapter!.ValidateModelAsync();
-        if (!editContext.GetValidationMessages().Any())
-            await HandleValidSubmit();
-        else
-            await HandleInvalidSubmit();
+        await Submit();
     }
 
     private async Task HandleValidSubmit()
@@ -121,6 +116,7 @@ public class Form<TModel> : Microsoft.AspNetCore.Components.ComponentBase, IDisp
     {
         // Does nothing before the first parameter set; neither submit callback is raised.
         if (_editContext == null) return;
+        // Validation is awaited, so a validator's async rules run too.
         await _validationAdapter!.ValidateModelAsync();
         if (!_editContext.GetValidationMessages().Any())
             await HandleValidSubmit();
